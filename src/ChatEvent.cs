@@ -1,0 +1,11 @@
+using UnityEngine;
+using Const;
+
+public class ChatEvent : MonoBehaviour
+{
+    public static Utils.VoidDelegate RecevieChatDelegate;
+	public ChatEvent()
+	{
+
+	}
+}

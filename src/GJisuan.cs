@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GJisuan : MonoBehaviour
+{
+	
+	private void Awake()
+	{
+		
+	}
+
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GMianji : MonoBehaviour
+{
+	
+	private void Awake()
+	{
+		
+	}
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public abstract class Skin : MonoBehaviour
+{
+
+	public abstract void SetSide(int index);
+}

@@ -1,0 +1,44 @@
+namespace gs.setting.msg
+{
+    using Net;
+    using Share;
+
+    public class SSetChat : Message
+    {
+        public delegate void Handler(SSetChat msg);
+
+        public static Handler handler;
+
+        public bool onlyFriendChat;
+
+        public SSetChat()
+        {
+        }
+
+        public override void handle()
+        {
+            if (handler != null)
+            {
+                handler(this);
+            }
+        }
+
+        public override int getType()
+        {
+            return 15728642;
+        }
+
+        public override Octets marshal(Octets oc)
+        {
+            oc.push(onlyFriendChat);
+            return oc;
+        }
+
+        public override Octets unmarshal(Octets oc)
+        {
+            onlyFriendChat = oc.pop_bool();
+            return oc;
+        }
+
+    }
+}

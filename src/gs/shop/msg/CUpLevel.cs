@@ -1,0 +1,47 @@
+namespace gs.shop.msg
+{
+    using Net;
+    using Share;
+
+    public class CUpLevel : Message
+    {
+        public delegate void Handler(CUpLevel msg);
+
+        public static Handler handler;
+
+
+        public int shopId;
+
+
+        public CUpLevel()
+        {
+        }
+
+        public override void handle()
+        {
+            if (handler != null)
+            {
+                handler(this);
+            }
+        }
+
+        public override int getType()
+        {
+            return 5242895;
+        }
+
+        public override Octets marshal(Octets oc)
+        {
+            oc.push(shopId);
+            return oc;
+        }
+
+        public override Octets unmarshal(Octets oc)
+        {
+            shopId = oc.pop_int();
+            return oc;
+        }
+
+    }
+
+}

@@ -1,0 +1,48 @@
+namespace gs.shop.msg
+{
+    using Net;
+    using Share;
+    using gs.data.cfg;
+
+    public class SBuyItem : Message
+    {
+        public delegate void Handler(SBuyItem msg);
+
+        public static Handler handler;
+
+
+        public int shopId;
+
+
+        public SBuyItem()
+        {
+        }
+
+        public override void handle()
+        {
+            if (handler != null)
+            {
+                handler(this);
+            }
+        }
+
+        public override int getType()
+        {
+            return 5242881;
+        }
+
+        public override Octets marshal(Octets oc)
+        {
+            oc.push(shopId);
+            return oc;
+        }
+
+        public override Octets unmarshal(Octets oc)
+        {
+            shopId = oc.pop_int();
+            return oc;
+        }
+
+    }
+
+}
