@@ -10,9 +10,6 @@ using DG.Tweening;
 using DG.Tweening.Plugins.Options;
 using Net;
 using gs.stat.msg;
-using bs.stat.msg;
-using gs.user.msg;
-using gs.gather.msg;
 using System.Linq;
 using Random = System.Random;
 
@@ -326,8 +323,7 @@ public sealed class Battle : Singleton<Battle>
 
             ViewMgr.Ins.ShowView<BattlePanel>();
         }
-
-        if (battleMode == Mode.RobotXianshi)
+        else if (battleMode == Mode.RobotXianshi)
         {
             //在战斗要读取之前就要准备好时间了，作为上次更新的时间点
             mTickSwitch = true;
@@ -351,6 +347,7 @@ public sealed class Battle : Singleton<Battle>
                 mSyncTime = Time.realtimeSinceStartup;
             }
 
+            LastLevel = RoleMgr.Ins.BattleLevel;
             _addRobotCoroutine = Utils.StartConroutine(AddRobotAi());
 
             ViewMgr.Ins.JumpToView<BattlePanel>();
@@ -505,10 +502,11 @@ public sealed class Battle : Singleton<Battle>
     IEnumerator AddRobotAi()
     {
         LevelCfg lvCfg = LevelCfg.Get(LastLevel);
-        List<RobotInfo> robotInfos = lvCfg.RobotInfos;
-        foreach (RobotInfo info in lvCfg.RobotInfos)
+        robot2Cfg = new List<Robot2Cfg>(Robot2Cfg.GetAllList());
+        List<RobotInfo> robotInfos = lvCfg.robot;
+        foreach (RobotInfo info in lvCfg.robot)
         {
-            for (int i = 0; i < info.Num; i++)
+            for (int i = 0; i < info.robotLevel; i++)
             {
                 Robot2Cfg cfg = robot2Cfg[0];
                 robot2Cfg.RemoveAt(0);
@@ -516,8 +514,9 @@ public sealed class Battle : Singleton<Battle>
                 //进入战斗就创建玩家
                 RobotPlayer robot = new RobotPlayer(cfg);
                 robot.AutoBirth = false;
+                robot.Birth();
 
-                robot.aiControl.SetAiType((PlayerType) info.Type);
+                robot.aiControl.SetAiType((PlayerType) info.robotType);
                 robot.aiControl.SetAiLevel(AiLevel.Hard);
                 if (BattleEvent.OnAddPlayer != null)
                     BattleEvent.OnAddPlayer(robot);
@@ -539,7 +538,7 @@ public sealed class Battle : Singleton<Battle>
             case Mode.RobotXianshi:
                 cRobotXianShiBattleEndData.kill = SelfPlayer.KillNum;
                 cRobotXianShiBattleEndData.occupyLand = SelfPlayer.HomeCellNum;
-                cRobotXianShiBattleEndData.rank = mPlayerList.IndexOf(SelfPlayer) + 1;
+                cRobotXianShiBattleEndData.rank = SelfPlayer.Rank;
                 Client2Gs.Ins.Send(cRobotXianShiBattleEndData);
                 if (SelfPlayer.HomeCellNum > RoleMgr.Ins.RobotBattleLand)
                     NewRecord = true;
@@ -789,7 +788,7 @@ public sealed class Battle : Singleton<Battle>
                 //自己已经死亡，请求重生
                 if (BattleMode != Mode.WatchBattle && this.mDeadPlayers.ContainsKey(this.SelfPlayerId))
                 {
-                    Client2Bs.Ins.Send(this.cPlayerRebirth);
+                    Client2Bs.Ins.Send(cPlayerRebirth);
                 }
                 Utils.TriggerEvent(BattleEvent.onRebuildEnd);
                 if (!IsRebuilding && !ViewMgr.Ins.IsShow<BattlePanel>())

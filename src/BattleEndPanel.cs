@@ -4,7 +4,6 @@ using gs.friends.msg;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils = Framework.Utils;
 
 public class BattleEndPanel : View
 {
@@ -27,7 +26,7 @@ public class BattleEndPanel : View
 
     protected override void onInit()
     {
-        ClickListener.Get(m_battleEnd).onClick = (go) => { WhitchChildPanelShow(m_firstPanel); battle.AlivePlayerList.Sort(SortPlayerRankByArea); if (battle.AlivePlayerList.Count > 0) { SetLabelText(txt_firstName, battle.AlivePlayerList[0]); } };
+        ClickListener.Get(m_battleEnd).onClick = (go) => { WhitchChildPanelShow(m_firstPanel); battle.AlivePlayerList.Sort(SortPlayerRankByArea); if (battle.AlivePlayerList.Count > 0) { SetLabelText(txt_firstName, battle.AlivePlayerList[0].Name); } };
 
         ClickListener.Get(m_firstPanel).onClick = (go) => { ShowRewardPanel(); };
         ClickListener.Get(btn_showReward).onClick = (go) => {  };

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using cfg;
-using UnityEngine.SceneManagement;
 using bs.battle.msg;
 using DG.Tweening;
 
@@ -118,7 +117,7 @@ public partial class BattlePanel : View
         BattleEvent.onChangeHomeCellNum += OnChangeHomeCellNum;
         BattleEvent.onSelfDie += OnSelfDie;
         BattleEvent.onKillNumChanged += OnKillNumChange;
-        BattleEvent.onKill = OnKill;
+        BattleEvent.onKill += OnKill;
         BattleEvent.onSelfBirth += OnSelfBirth;
         BattleEvent.onPlayerLeaveRoom += OnPlayerLeaveRoom;
         BattleEvent.onBattleEnd += OnBattleEnd;
@@ -545,6 +544,11 @@ public partial class BattlePanel : View
     void OnClickAddVoicePlayer(GameObject go)
     {
         Singleton<FriendsMgr>.Ins.ToCareFirend(this.curSpeakPlayerId);
+    }
+
+    void OnClickDisListen(GameObject go)
+    {
+        OnPlayerSpeakEnd();
     }
 
     void OnClickReturnMainPanel(GameObject go)
@@ -1420,7 +1424,7 @@ public partial class BattlePanel : View
         else
         {
             cMove.frame = battle.TickNum;
-            cMove.dir = (float) MathUtils.NormalizeAngle(angle);
+            cMove.dir = (short) MathUtils.NormalizeAngle(angle);
             Client2Bs.Ins.SendTryUdp(cMove);
         }
     }
@@ -1860,7 +1864,7 @@ public partial class BattlePanel : View
             {
                 return;
             }
-            battle.WantWatchId = player.Id;
+            WatchBattlePanel.nWatchedRoleid = player.Id;
             battle.SetCameraFollow(player.Id);
             battle.SelfPlayer = battle.GetPlayer(player.Id);
             battle.SelfPlayerId = player.Id;

@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using VoxelBusters.NativePlugins;
-using VoxelBusters.NativePlugins.Internal;
 
-using Utils;
 
 public class FriendAddressListPanel : View 
 {

@@ -3,7 +3,7 @@ using gs.friends.msg;
 
 class CareListItemCompare : IComparer<CareRoleInfo>
 {
-	FriendsMgr.ListOrderType orderType = FriendsMgr.ListOrderType.DefaultOrder;
+	FriendsMgr.ListOrderType orderType = FriendsMgr.ListOrderType.none;
 
 	public CareListItemCompare(FriendsMgr.ListOrderType type)
 	{
@@ -54,7 +54,7 @@ class CareListItemCompare : IComparer<CareRoleInfo>
 }
 class FansListItemCompare : IComparer<FansRoleInfo>
 {
-	FriendsMgr.ListOrderType orderType = FriendsMgr.ListOrderType.DefaultOrder;
+	FriendsMgr.ListOrderType orderType = FriendsMgr.ListOrderType.none;
 
 	public FansListItemCompare(FriendsMgr.ListOrderType type)
 	{

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using gs.gps.msg;
-using configPro;
 
 public class FriendRadarPanel : View
 {

@@ -2,11 +2,7 @@ using System;
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
-using gameassistant;
-using gs.stage.msg;
 using gs.friends.msg;
-using RongIMLib;
-using util;
 
 public class FriendRemarkPanel : View
 {

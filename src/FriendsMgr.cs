@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using gs.friends.msg;
 using gs.stat.msg;
-using Utils;
 using gs.role.msg;
 
 public class FriendsMgr : Singleton<FriendsMgr> 

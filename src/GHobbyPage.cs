@@ -79,7 +79,7 @@ public class GHobbyPage : MonoBehaviour
         }
 
         GMyHobbyItem item;
-        if (i >= gMyHobbyItemList.Count)
+        if (_j >= gMyHobbyItemList.Count)
         {
             GameObject a = Object.Instantiate(m_cell.gameObject) as GameObject;
             a.transform.parent = m_cell.transform.parent;

@@ -643,13 +643,13 @@ public class GPlayerInfoPage : MonoBehaviour
         int id = 402;
         switch (msg.code)
          {
-                 case (int)SWatchError.Code.noroom:
+                 case SWatchError.Room_Is_Finished:
                      id = 402;
                      break;
-                 case (int)SWatchError.Code.offline:
+                 case SWatchError.Role_NOt_In_Battle:
                      id = 403;
                      break;
-                 case (int)SWatchError.Code.closedRoom:
+                 case SWatchError.Is_Oneself_Battle:
                      id = 404;
                      break;
                  default:

@@ -155,7 +155,7 @@ public class GVoiceMgr : SingletonMono<GVoiceMgr>
             return;
         }
         m_voiceMode = GCloudVoiceMode.RealTime;
-        Init();
+        InitVoice();
         gvoiceEngine.SetMode(GCloudVoiceMode.RealTime);
         // A nonzero return means the request was not accepted; the room counts as entered only
         // when OnJoinRoomCompleteHandler later reports success.
@@ -183,7 +183,7 @@ public class GVoiceMgr : SingletonMono<GVoiceMgr>
         else
         {
             m_voiceMode = GCloudVoiceMode.RealTime;
-            Init();
+            InitVoice();
             gvoiceEngine.SetMode(GCloudVoiceMode.RealTime);
 
             int ret = gvoiceEngine.JoinTeamRoom(roomName, 10000);

@@ -58,6 +58,7 @@ public class InfoPanel : View
         m_hobby_page.onShow();
         SLoginFinished.handler += SLoginFinishedHandle;
         SOpenRoleSpace.handler += SOpenRoleSpaceHandle;
+        SUpLoadPhoto.handler += SUpLoadPhotoHandle;
         sOpenRoleSpace = param as SOpenRoleSpace;
         if (param == null)
         {
@@ -89,6 +90,7 @@ public class InfoPanel : View
         m_hobby_page.onHide();
         SLoginFinished.handler -= SLoginFinishedHandle;
         SOpenRoleSpace.handler -= SOpenRoleSpaceHandle;
+        SUpLoadPhoto.handler -= SUpLoadPhotoHandle;
         _pageType = PageType.None;
         btn_index.GetComponent<RadioButton>().isChecked = true;
         btn_hobby.GetComponent<RadioButton>().isChecked = false;

@@ -12,11 +12,7 @@ using gs.battle.msg;
 using Share;
 using System;
 using System.Collections.Generic;
-using StoneHint;
-using GameCommons;
 using auth.msg;
-using Google.Protobuf;
-using Platform = Social.Platform;
 
 public class LoginMgr
 {

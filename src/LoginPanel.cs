@@ -10,11 +10,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using gs.battle.msg;
-using gs.ranking.msg;
-using ghostnet;
-using gs.user.msg;
 using Share;
-using common.msg;
 using UniGif;
 
 public class LoginPanel : View
@@ -66,6 +62,9 @@ public class LoginPanel : View
         UIEventListener.Get(btn_ok).onClick = OnClickLogin;
         UIEventListener.Get(btn_EnterGame).onClick = OnclickEnterGame;
         UIEventListener.Get(btn_Switch).onClick = OnClickSwitch;
+        UIEventListener.Get(btn_ServerList).onClick = OnClickServerList;
+        UIEventListener.Get(btn_OldLeftServer).onClick = OnClickRecent1Server;
+        UIEventListener.Get(btn_OldMiddleServer).onClick = OnClickRecent2Server;
         SetInputText(inp_username, string.Empty);//清空账号信息
         SetInputText(inp_password, string.Empty);//清空密码信息
 
@@ -156,6 +155,12 @@ public class LoginPanel : View
         }
 
         nextConnectGs = curTime + CONNECT_GS_TIME;
+
+        Hide();
+        if (GameConst.IsCheck)
+            ViewMgr.Ins.ShowView<MainTwoPanel>();
+        else
+            ViewMgr.Ins.ShowView<MainPanel>();
     }
 
     #region 单击选择服务器

@@ -13,7 +13,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using cfg;
 using gs.battle.msg;
-using gs.email.msg;
 using gs.role.msg;
 using gs.online.msg;
 using Object = UnityEngine.Object;

@@ -8,7 +8,6 @@
 using UnityEngine;
 using cfg;
 using bs.battle.msg;
-using bs.common;
 
 public sealed class NewPlayer : Player
 {
@@ -65,7 +64,9 @@ public sealed class NewPlayer : Player
     {
         base.LogicTick(time, isRebuid);
 
-        if(canShowNewPlayerBootPanel)
+        // Every tutorial player gets the flag from the events, but only the local player opens the
+        // panel, so one kill or home change advances one step.
+        if(canShowNewPlayerBootPanel && mId == Singleton<Battle>.Ins.SelfPlayerId)
         {
             waitTime += time;
 

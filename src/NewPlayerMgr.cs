@@ -123,7 +123,7 @@ public class NewPlayerMgr : Singleton<NewPlayerMgr>
 		}
 		else
 		{
-			if (CurStepFontsList.Count > 0)
+			if (CurStepFontIndex < CurStepFontsList.Count)
 			{
 				CurStepFont = CurStepFontsList[CurStepFontIndex];
 			} 
@@ -132,7 +132,7 @@ public class NewPlayerMgr : Singleton<NewPlayerMgr>
 				CurStepFont = null;
 			}
 
-			if (CurStepSoundList.Count > 0)
+			if (CurStepSoundIndex < CurStepSoundList.Count)
 			{
 				CurStepSound = CurStepSoundList[CurStepSoundIndex];
 			} 

@@ -4,8 +4,6 @@
  * Ids come from a counter and are kept in a list so they can be cancelled later.
  */
 using UnityEngine;
-using LitJson;
-using LK;
 
 public class NoticeNotification : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using cfg;
 using DragonBones;
-using ProtoBuf;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System;
 using cfg;
 using DG.Tweening;
 using DragonBones;
-using ProtoBuf;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -29,9 +29,9 @@ public class PhotoInfo
     }
     public void ChangePhoto(Texture photoTexture, long roleId)
     {
-        if (roleId != OwnerId)
+        if (roleId != RoleId)
         {
-            Debug.LogError("roleId != OwnerId");
+            Debug.LogError("roleId != RoleId");
             return;
         }
 

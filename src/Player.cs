@@ -682,7 +682,7 @@ public class Player : MovableObject
 			});
 		}
 
-		if (Battle.Ins.BattleMode == Battle.Mode.WatchBattle && mId == Battle.Ins.WantWatchId) {
+		if (Battle.Ins.BattleMode == Battle.Mode.WatchBattle && mId == WatchBattlePanel.nWatchedRoleid) {
 			Battle.Ins.SetCameraFollow (mId);
 			Battle.Ins.SelfPlayerId = mId;
 			Battle.Ins.SelfPlayer = this;

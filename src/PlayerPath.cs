@@ -7,7 +7,6 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
-using scutil;
 public class PlayerPath {
 	public  Player mPlayer;
 	

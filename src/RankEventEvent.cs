@@ -3,7 +3,6 @@
  */
 using UnityEngine;
 using gs;
-using gs.msg;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 

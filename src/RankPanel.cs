@@ -4,8 +4,6 @@ using System;
 using cfg;
 using DG.Tweening;
 using gs.rank.msg;
-using cs.gameconst.msg;
-using gs.fan.msg;
 
 public class RankPanel : View
 {

@@ -56,23 +56,25 @@ public class RegionPanel : View
         {
             if (_ProvinceCfgList[i].name == area.province)
             {
-                _area.province = i + 1;
+                _area.province = _ProvinceCfgList[i].id;
                 break;
             }
         }
-        for (int i = 0; i < _cityCfgList.Count; i++)
+        var cities = Area_CityCfg.GetAllList();
+        for (int i = 0; i < cities.Count; i++)
         {
-            if (_cityCfgList[i].name == area.city)
+            if (cities[i].name == area.city && cities[i].parentId == _area.province)
             {
-                _area.city = i + 1;
+                _area.city = cities[i].id;
                 break;
             }
         }
-        for (int i = 0; i < _countryCfgList.Count; i++)
+        var counties = Area_CountyCfg.GetAllList();
+        for (int i = 0; i < counties.Count; i++)
         {
-            if (_countryCfgList[i].name == area.county)
+            if (counties[i].name == area.county && counties[i].parentId == _area.city)
             {
-                _area.county = i + 1;
+                _area.county = counties[i].id;
                 break;
             }
         }

@@ -221,7 +221,6 @@ public class ResUpdateMgr : MonoBehaviour
             }
             yield return null;
         }
-        ReplaceLocalRes(GameConst.LocalFileListpath, serverCrcData);
 
         _onDownUpdate("", "");
         bRestart = true;
@@ -600,6 +599,7 @@ public class Main : MonoBehaviour
 
         Singleton<NewPlayerMgr>.Ins.Init();
         Singleton<Battle>.Ins.Init();
+        LoadingPanel.OnCfgLoaded();
     }
 
     void Update()
@@ -615,7 +615,7 @@ public class Main : MonoBehaviour
 
     IEnumerator LoadAllCfg()
     {
-        foreach (var cfgPair in cfg.CfgManager.cfgs)
+        foreach (var cfgPair in cfg.CfgManager.GetAll())
             yield return StartCoroutine(
                 LoadCfg(cfgPair.Key , cfgPair.Value)
                 );

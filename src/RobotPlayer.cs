@@ -550,7 +550,7 @@ public sealed class RobotPlayer:Player
 
     public bool IsReachTargetPos(Vector2 pos1, Vector2 pos2)
     {
-        if (Mathf.Abs(pos1.x - pos2.x) < 60 || Mathf.Abs(pos1.y - pos2.y) < 60)
+        if (Mathf.Abs(pos1.x - pos2.x) < 60 && Mathf.Abs(pos1.y - pos2.y) < 60)
         {
             return true;
         }

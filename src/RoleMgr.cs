@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using gs.rolespace.msg;
 using gs.role.msg;
 using gs.online.msg;
-using gs.pk.msg;
 using gs.shop.msg;
 using gs.battle.msg;
 
@@ -174,7 +173,7 @@ public class RoleMgr : Singleton<RoleMgr>
         OnlineEvent.onConnectedGs += OnConnect;
         OnlineEvent.onConnectGsFailed += OnConnectGsFailed;
         OnlineEvent.onAutoConnectGsFailed += OnAutoConnectGsFailed;
-        OnlineEvent.onDisconnectedGs += OnonDisconnectedGs;
+        OnlineEvent.onDisconnectedGs += OnDisconnected;
         SLevelChange.handler += SLevelChangeHandle;
         SShareGame.handler += SShareGameHandle;
 
@@ -433,7 +432,7 @@ public class RoleMgr : Singleton<RoleMgr>
     {
 
         if (!Input.location.isEnabledByUser)
-            yield return false;
+            yield break;
         Input.location.Start();
         // 最大等待20秒
         int maxWait = 20;
@@ -447,7 +446,7 @@ public class RoleMgr : Singleton<RoleMgr>
         {
             Debug.LogError("Init GPS service time out");
             Input.location.Stop();
-            yield return false;
+            yield break;
         }
 
         //连接失败
@@ -455,7 +454,7 @@ public class RoleMgr : Singleton<RoleMgr>
         {
             Input.location.Stop();
             Debug.LogError("Unable to determine device location");
-            yield return false;
+            yield break;
         }
         pos = new GPS();
         pos.weiDu = (int)(Input.location.lastData.latitude * 1000);
@@ -781,7 +780,7 @@ public class RoleMgr : Singleton<RoleMgr>
     {
         if (GameConst.IsCheck && LoginMgr.Ins.m_nLoginStatus == LoginMgr.LoginStatus.Status_account)
         {
-            ViewMgr.Ins.ShowView<RoleTwoInfo>();
+            ViewMgr.Ins.ShowView<RoleTwoInfo>(new SOpenRoleSpace { info = Singleton<RoleMgr>.Ins.RoleInfo });
             return;
         }
 

@@ -226,11 +226,13 @@ public class SettingPanel : View
 
     private void OnMusicChange(Boolean bCheck)
     {
+        PlayerPrefsData.bMusic = bCheck;
         SingletonMono<AudioManager>.Ins.EnableBgAudio = bCheck;
     }
 
     private void OnSoundffect(Boolean bCheck)
     {
+        PlayerPrefsData.bSoundEffect = bCheck;
         SingletonMono<AudioManager>.Ins.EnableEffectAudio = bCheck;
     }
 

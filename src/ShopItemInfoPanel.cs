@@ -1,7 +1,6 @@
 using cfg;
 using DG.Tweening;
 using gs.shop.msg;
-using Kernel.Utility.Extension;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -308,6 +307,7 @@ public class ShopItemInfoPanel : View
         SRoleSuitChange.handler += SRoleSuitChangeHandle;
         SCompound.handler += SCompoundHandle;
         SUseShop.handler += SUseShopChangeHandle;
+        SBuyItem.handler += SBuyItemHandle;
         SetStarBgData();
         SetbtnData();
         SetCanLevelData();
@@ -398,6 +398,7 @@ public class ShopItemInfoPanel : View
         SRoleSuitChange.handler -= SRoleSuitChangeHandle;
         SCompound.handler -= SCompoundHandle;
         SUseShop.handler -= SUseShopChangeHandle;
+        SBuyItem.handler -= SBuyItemHandle;
         _tweener.Kill(false);
         var scp_mask = m_mask.GetComponent<Image>();
         scp_mask.color += Color.black;

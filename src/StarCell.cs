@@ -4,7 +4,6 @@
  * Adding the star draws it only if the cell is shown, and showing or hiding the cell adds or
  * removes the drawing. The drawing is also removed when the cell takes any owner other than -1.
  */
-using scutil;
 using UnityEngine;
 public class StarCell : CellObject {
     public MapCell Cell;

@@ -9,12 +9,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 using gs;
-using gs.msg;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using DG.Tweening;
 using gs.zhibo.msg;
-using Mari;
 
 public class WatchBattlePanel : View {
 

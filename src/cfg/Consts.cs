@@ -143,7 +143,7 @@ namespace cfg
            CARD_WEEK_ID = oc.pop_int();
            // This is the only boolean in the sequence, between CARD_WEEK_ID and CHARM_SUN, and its
            // position matters as much as that of the ints around it.
-           IS_SHOP_RMB_BUY = oc.pop_boolean();
+           IS_SHOP_RMB_BUY = oc.pop_bool();
            CHARM_SUN = oc.pop_string();
            CHAT_RECORD_MAX_NUM = oc.pop_int();
            CHARM_MOON = oc.pop_string();

@@ -3,7 +3,6 @@ namespace gs.rolespace.msg
     using Net;
     using Share;
     using gs.shop.msg;
-    using gs.gift.msg;
 
     public class SReceiveGift : Message
     {

@@ -2,7 +2,6 @@ namespace gs.shop.msg
 {
     using Net;
     using Share;
-    using gs.data.cfg;
 
     public class SBuyItem : Message
     {

@@ -3,7 +3,6 @@ namespace gs.shop.msg {
     using System.Collections.Generic;
     using Net;
     using Share;
-    using gs.data.cfg;
 
     public class SUseShop : Message {
         public delegate void Handler(SUseShop msg);

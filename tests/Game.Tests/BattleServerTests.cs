@@ -1,0 +1,144 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J5, J9, J10 and the result of J14: the lobby's limited-match button plays a short match against
+/// the stand-in game and battle servers, through Battle, Client2Bs, BattlePanel and BattleEndPanel.
+/// </summary>
+public class BattleServerTests
+{
+    const string Joystick = "drag Canvas/BattlePanel/m_main/m_littleYaoganParent ";
+
+    /// <summary>A finger's flick on the joystick: pressed, moved by (dx, dy), lifted.</summary>
+    static void Turn(int dx, int dy)
+    {
+        TestGame.Do(Joystick + dx + " " + dy);
+        TestGame.Do(Joystick + "0 0");
+    }
+
+    static string Label(string path)
+    {
+        return View.GetLabelText(GameObject.Find("Canvas/BattleEndPanel/" + path));
+    }
+
+    [Fact]
+    public void LimitButtonPlaysAMatchThatCapturesAreaAndEndsWithTheRank()
+    {
+        TestGame.EnterLobby();
+        int seconds = BattleService.Bs.Seconds;
+        BattleService.Bs.Seconds = 10;
+        var roleMgr = Singleton<RoleMgr>.Ins;
+        var battle = Singleton<Battle>.Ins;
+        int gold = roleMgr.Gold;
+        try
+        {
+            TestGame.Do("click Canvas/MainPanel/btn_limit");
+            Assert.True(TestGame.Until(() => battle.SelfPlayer != null && ViewMgr.Ins.IsShow<BattlePanel>(), 10));
+            Assert.Equal(Battle.Mode.Xianshi, battle.BattleMode);
+
+            // out of home towards the middle of the map, one column aside, and back: a closed loop
+            Player self = battle.SelfPlayer;
+            int home = self.HomeCellNum;
+            int up = self.mCell.Row < 30 ? 1 : -1;
+            Turn(0, up * 50);
+            TestGame.Until(() => false, 1);
+            int col = self.mCell.Col;
+            Turn(col < 30 ? 50 : -50, 0);
+            Assert.True(TestGame.Until(() => self.mCell.Col != col, 2));
+            Turn(0, -up * 50);
+            Assert.True(TestGame.Until(() => self.HomeCellNum > home, 3));
+
+            // it turns back at the edges of its land till the server's time runs out: BattleEnd, the
+            // report to the battle server, and the game server's reward for the rank opens the result
+            int dir = -up;
+            Assert.True(TestGame.Until(() =>
+            {
+                int row = self.mCell.Row;
+                if (dir > 0 ? row >= self.HomeRect.Top - 1 : row <= self.HomeRect.Bottom + 1)
+                {
+                    dir = -dir;
+                    Turn(0, dir * 50);
+                }
+                return ViewMgr.Ins.IsShow<BattleEndPanel>();
+            }, 15));
+            Assert.False(self.Dead);
+            int rank = self.Rank, won = roleMgr.Gold - gold;
+            Assert.Equal(cfg.LevelCfg.Get(roleMgr.BattleLevel).rankGold[rank - 1], won);
+            Assert.Equal(Servers.Roles.Get(roleMgr.RoleId).Gold, roleMgr.Gold);
+
+            // the level page, the reward page (the coins given), the finish list with the rank and area
+            TestGame.Until(() => false, 1.2f);
+            if (GameObject.Find("Canvas/BattleEndPanel/m_rankPanel") != null)
+                TestGame.Do("click Canvas/BattleEndPanel/m_rankPanel/btn_rankPanelContinue");
+            Assert.Equal(won.ToString(), Label(rank <= 3 ? "m_boxPanel/m_boxAndCoin/txt_boxCoinNum" : "m_boxPanel/m_onlyGetCoin/txt_onlyCoinCoinNum"));
+            TestGame.Until(() => false, 1.2f);
+            TestGame.Do("click Canvas/BattleEndPanel/m_boxPanel/btn_boxContinue");
+            Assert.Equal(rank.ToString(), Label("m_finishPanel/m_myRank/txt_rank"));
+            Assert.Equal(string.Format("{0:N2} ", self.HomeCellNum / 3600f * 100f) + "%", Label("m_finishPanel/m_myRank/txt_area"));
+            TestGame.Do("click Canvas/BattleEndPanel/m_finishPanel/btn_toMainPanel");
+            Assert.True(TestGame.Until(() => ViewMgr.Ins.IsShow<MainPanel>(), 5));
+        }
+        finally
+        {
+            BattleService.Bs.Seconds = seconds;
+        }
+    }
+
+    [Fact]
+    public void AReconnectAfterADropFetchesTheMissedFramesAndTheMatchGoesOn()
+    {
+        TestGame.EnterLobby();
+        int seconds = BattleService.Bs.Seconds;
+        BattleService.Bs.Seconds = 5;
+        var battle = Singleton<Battle>.Ins;
+        try
+        {
+            TestGame.Do("click Canvas/MainPanel/btn_limit");
+            Assert.True(TestGame.Until(() => battle.SelfPlayer != null && ViewMgr.Ins.IsShow<BattlePanel>(), 10));
+            Player self = battle.SelfPlayer;
+
+            // the connection drops; BattlePanel asks, its OK connects again, the room answers with its
+            // history (passed over) and the client asks for the frames it lacks
+            Client2Bs.Ins.Close(false);
+            Assert.True(TestGame.Until(() => ViewMgr.Ins.IsShow<MessageBoxPanel>(), 2));
+            TestGame.Until(() => false, 0.5f);
+            int tick = battle.TickNum;
+            TestGame.Do("click Canvas/MessageBoxPanel/btn_ok");
+            Assert.True(TestGame.Until(() => battle.TickNum > tick + 20, 5));
+            Assert.Same(self, battle.SelfPlayer);
+            Assert.True(TestGame.Until(() => ViewMgr.Ins.IsShow<BattleEndPanel>(), 8));
+        }
+        finally
+        {
+            BattleService.Bs.Seconds = seconds;
+            battle.Close();
+            ViewMgr.Ins.JumpToView<MainPanel>(null, true);
+        }
+    }
+
+    [Fact]
+    public void AWrongKeyIsRefusedAndTheClientReturnsToTheLobby()
+    {
+        TestGame.EnterLobby();
+        var battle = Singleton<Battle>.Ins;
+        var handler = gs.battle.msg.SClickBattle.handler;
+        // the key is spoilt after SClickBattle set it, before CEnterRoom carries it
+        gs.battle.msg.SClickBattle.handler = msg => { handler(msg); battle.SecretCode++; };
+        try
+        {
+            TestGame.Do("click Canvas/MainPanel/btn_limit");
+            Assert.True(TestGame.Until(() => ViewMgr.Ins.IsShow<MessageBoxPanel>(), 5));
+            Assert.Equal(Utils.GetString(206), View.GetLabelText(GameObject.Find("Canvas/MessageBoxPanel/txt_content")));
+            Assert.Null(battle.SelfPlayer);
+            TestGame.Do("click Canvas/MessageBoxPanel/btn_ok");
+            Assert.True(ViewMgr.Ins.IsShow<MainPanel>());
+            Assert.False(ViewMgr.Ins.IsShow<BattlePanel>());
+        }
+        finally
+        {
+            gs.battle.msg.SClickBattle.handler = handler;
+            battle.Close();
+        }
+    }
+}

@@ -1,0 +1,107 @@
+using System;
+using cfg;
+using Xunit;
+
+/// <summary>J20, J21 and J15 on the screens of the shared test game (TestGame), against the stand-in servers.</summary>
+public class ProfileTests
+{
+    const string Page = "Canvas/InfoPanel/m_player_info_page/";
+
+    static void Open<T>(string click) where T : View
+    {
+        TestGame.Do("click " + click);
+        Assert.True(TestGame.Until(() => ViewMgr.Ins.IsShow<T>()), typeof(T).Name + " did not open\n" + Host.Show());
+    }
+
+    /// <summary>
+    /// J20: the lobby head opens the own profile; an over-long name comes back refused (alert 12)
+    /// and changes nothing; a new name and age come back and show on the profile and the lobby.
+    /// </summary>
+    [Fact]
+    public void ChangeInfoRoundTripRefusesAnOverLongName()
+    {
+        TestGame.EnterLobby();
+        var roleMgr = Singleton<RoleMgr>.Ins;
+        string before = roleMgr.RoleName, name = "改名" + roleMgr.RoleId;
+        Open<InfoPanel>("Canvas/MainPanel/btn_head_icon");
+        Open<ChangeInfoPanel>(Page + "m_btn_my/btn_change_info");
+        TestGame.Do("type Canvas/ChangeInfoPanel/inp_name " + new string('名', Consts.MAX_NAME_LENGTH + 1));
+        TestGame.Do("click Canvas/ChangeInfoPanel/btn_close");
+        Assert.True(TestGame.Until(() => Host.Show().Contains("AlertBox \"" + Utils.GetString(12) + "\"")));
+        Assert.Equal(before, roleMgr.RoleName);
+
+        Open<ChangeInfoPanel>(Page + "m_btn_my/btn_change_info");
+        TestGame.Do("type Canvas/ChangeInfoPanel/inp_name " + name);
+        TestGame.Do("type Canvas/ChangeInfoPanel/inp_age 25");
+        TestGame.Do("click Canvas/ChangeInfoPanel/btn_close");
+        Assert.True(TestGame.Until(() => roleMgr.RoleName == name));
+        string shown = Host.Show();
+        Assert.Contains("txt_role_name \"" + name + "\"", shown);
+        Assert.Contains("txt_player_name \"" + name + "\"", shown);
+        Assert.Contains("txt_base_info \"25岁", shown);
+        Assert.Equal(name, Servers.Roles.Get(roleMgr.RoleId).Name);
+        TestGame.Do("click Canvas/InfoPanel/btn_return");
+    }
+
+    /// <summary>
+    /// J21: from B's profile the role gives B two rings (full price in diamonds) and a chocolate
+    /// (80% of its gold price); a number it cannot pay is refused on the client. B's charm passes
+    /// CharmLevelCfg level 1 and B's profile lists the gifts.
+    /// </summary>
+    [Fact]
+    public void GiveGiftTakesThePriceAndRaisesTheReceiversCharm()
+    {
+        TestGame.EnterLobby();
+        var roleMgr = Singleton<RoleMgr>.Ins;
+        var b = Servers.Roles.Create("gift-" + Guid.NewGuid().ToString("N"), string.Empty, false);
+        int diamond = roleMgr.Diamond + 300;
+        MailService.Pay(Servers.Roles.Get(roleMgr.RoleId), MailService.Reward(DropType.Diamond, 0, 300));
+        Assert.True(TestGame.Until(() => roleMgr.Diamond == diamond));
+        int gold = roleMgr.Gold;
+        RoleMgr.OpenRoleSpace(b.Id);
+        Assert.True(TestGame.Until(() => ViewMgr.Ins.IsShow<InfoPanel>()));
+        Open<GiveGiftPanel>(Page + "m_btn_other/btn_give_gift");
+
+        TestGame.Do("click Canvas/GiveGiftPanel/scp_gift/content/cell2");
+        TestGame.Do("type Canvas/GiveGiftPanel/m_buy_page/inp_num " + (diamond / 100 + 1));
+        TestGame.Do("click Canvas/GiveGiftPanel/m_buy_page/btn_buy");
+        Assert.Contains("AlertBox \"" + Utils.GetString(19) + "\"", Host.Show());
+        TestGame.Do("type Canvas/GiveGiftPanel/m_buy_page/inp_num 2");
+        TestGame.Do("click Canvas/GiveGiftPanel/m_buy_page/btn_buy");
+        Assert.True(TestGame.Until(() => roleMgr.Diamond == diamond - 200));
+        TestGame.Do("click Canvas/GiveGiftPanel/scp_gift/content/cell1");
+        TestGame.Do("click Canvas/GiveGiftPanel/m_buy_page/btn_buy");
+        Assert.True(TestGame.Until(() => roleMgr.Gold == gold - 400));
+        Assert.Equal(diamond - 200, roleMgr.Diamond);
+        TestGame.Do("click Canvas/GiveGiftPanel/btn_return");
+
+        Assert.Equal(2, b.Space.charm_level);
+        Assert.Equal(2 * 50 + 5 - 100, b.Space.charm_exp);
+        RoleMgr.OpenRoleSpace(b.Id);
+        Assert.True(TestGame.Until(() => Host.Show().Contains("txt_num \"巧克力×1\"")));
+        Assert.Contains("txt_num \"钻戒×2\"", Host.Show());
+        TestGame.Do("click Canvas/InfoPanel/btn_return");
+    }
+
+    /// <summary>J15: the battle level board lists the roles best first and marks the own place.</summary>
+    [Fact]
+    public void RankListOrdersRolesByTheBoardsValue()
+    {
+        TestGame.EnterLobby();
+        var self = Servers.Roles.Get(Singleton<RoleMgr>.Ins.RoleId);
+        var low = Servers.Roles.Create("rank-" + Guid.NewGuid().ToString("N"), string.Empty, false);
+        var high = Servers.Roles.Create("rank-" + Guid.NewGuid().ToString("N"), string.Empty, false);
+        low.Space.battleLevel = 900;
+        self.Space.battleLevel = 950;
+        high.Space.battleLevel = 999;
+        Open<RankPanel>("Canvas/MainPanel/btn_rank");
+        Assert.True(TestGame.Until(() => Host.Show().Contains("txt_name \"" + low.Name + "\"")));
+        string shown = Host.Show();
+        int at(Role role) => shown.IndexOf("txt_name \"" + role.Name + "\"");
+        Assert.True(at(high) < at(self) && at(self) < at(low), shown);
+        Assert.Contains("txt_rank \"2\"\n        m_my_head", shown);
+        TestGame.Do("click Canvas/RankPanel/m_rank/btn_rank_close");
+        Assert.True(TestGame.Until(() => !ViewMgr.Ins.IsShow<RankPanel>()));
+        self.Space.battleLevel = 1;
+    }
+}
