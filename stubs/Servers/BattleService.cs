@@ -44,11 +44,11 @@ public static class BattleService
         });
     }
 
-    /// <summary>After login: the role's room still runs, so the client may go back into it.</summary>
+    /// <summary>After login: the role's room has started and still runs, so the client may go back into it.</summary>
     public static void LoginConnect(Role role)
     {
         var room = Bs.RoomOf(role.Id);
-        if (room == null) return;
+        if (room == null || !room.Started) return;
         var msg = new SLoginConnectBattle();
         msg.roomId = room.Id;
         msg.battleType = room.BattleType;

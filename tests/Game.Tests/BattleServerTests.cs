@@ -17,6 +17,13 @@ public class BattleServerTests
         TestGame.Do(Joystick + "0 0");
     }
 
+    /// <summary>Puts the role back on its level (the other tests take the level a new role has).</summary>
+    static void RestoreLevel(int level)
+    {
+        var roleMgr = Singleton<RoleMgr>.Ins;
+        Servers.Roles.Get(roleMgr.RoleId).Space.battleLevel = roleMgr.BattleLevel = level;
+    }
+
     static string Label(string path)
     {
         return View.GetLabelText(GameObject.Find("Canvas/BattleEndPanel/" + path));
@@ -30,7 +37,7 @@ public class BattleServerTests
         BattleService.Bs.Seconds = 10;
         var roleMgr = Singleton<RoleMgr>.Ins;
         var battle = Singleton<Battle>.Ins;
-        int gold = roleMgr.Gold;
+        int gold = roleMgr.Gold, level = roleMgr.BattleLevel;
         try
         {
             TestGame.Do("click Canvas/MainPanel/btn_limit");
@@ -82,6 +89,7 @@ public class BattleServerTests
         finally
         {
             BattleService.Bs.Seconds = seconds;
+            RestoreLevel(level);
         }
     }
 
@@ -92,6 +100,7 @@ public class BattleServerTests
         int seconds = BattleService.Bs.Seconds;
         BattleService.Bs.Seconds = 5;
         var battle = Singleton<Battle>.Ins;
+        int level = Singleton<RoleMgr>.Ins.BattleLevel;
         try
         {
             TestGame.Do("click Canvas/MainPanel/btn_limit");
@@ -112,6 +121,7 @@ public class BattleServerTests
         finally
         {
             BattleService.Bs.Seconds = seconds;
+            RestoreLevel(level);
             battle.Close();
             ViewMgr.Ins.JumpToView<MainPanel>(null, true);
         }

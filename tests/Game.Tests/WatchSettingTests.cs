@@ -21,19 +21,29 @@ public class WatchSettingTests
         public Playing(int seconds)
         {
             foreach (var msg in online.AllBsMsgs.All) addMessageType(msg);
-            // a room of its own: the rooms of earlier tests are over first
+            CreateClientSession("127.0.0.1", BattleService.Bs.Port);
+            Assert.True(m_sessions.TryTake(out m_session, 10000));
+            // a room of its own: the rooms earlier tests left are over first (one never entered is
+            // started, as a watcher, for a second)
+            BattleService.Bs.Seconds = 1;
+            foreach (var left in BattleService.Bs.Running())
+                if (!left.Started) Enter(left, true);
             Assert.True(TestGame.Until(() => BattleService.Bs.Running().Count == 0, 30));
             BattleService.Bs.Seconds = seconds;
             Room = BattleService.Bs.Join(Role, 1);
-            CreateClientSession("127.0.0.1", BattleService.Bs.Port);
-            Assert.True(m_sessions.TryTake(out m_session, 10000));
-            var enter = new CEnterRoom();
-            enter.roleId = Role.Id;
-            enter.randCode = Room.SecretKey;
-            enter.roomId = Room.Id;
-            m_session.Send(enter);
+            Enter(Room, false);
             Assert.True(TestGame.Until(() => Room.Started));
             BattleService.Bs.Seconds = 0;
+        }
+
+        void Enter(BattleRoom room, bool watch)
+        {
+            var enter = new CEnterRoom();
+            enter.roleId = Role.Id;
+            enter.randCode = room.SecretKey;
+            enter.roomId = room.Id;
+            enter.isWatchRole = watch;
+            m_session.Send(enter);
         }
 
         public bool Over { get { return !BattleService.Bs.Running().Contains(Room); } }
@@ -87,8 +97,7 @@ public class WatchSettingTests
             OpenWatchList(b);
             Assert.True(TestGame.Until(() => b.Over, 10));
             TestGame.Do("click " + Room1 + "btn_watch");
-            Assert.True(TestGame.Until(() => ViewMgr.Ins.IsShow<MessageBoxPanel>()));
-            Assert.Contains("txt_content \"" + Utils.GetString(402) + "\"", Host.Show());
+            Assert.True(TestGame.Until(() => Host.Show().Contains("txt_content \"" + Utils.GetString(402) + "\"")), Host.Show());
             Assert.False(ViewMgr.Ins.IsShow<BattlePanel>());
             TestGame.Do("click Canvas/MessageBoxPanel/btn_ok");
             TestGame.Do("click Canvas/WatchBattlePanel/btn_close");
