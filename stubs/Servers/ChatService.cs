@@ -3,6 +3,7 @@
 // it is away arrives at its next CRequstOfflineChat. The receiver's blacklist, follow list and
 // only-friend setting (CSetChat) refuse a message with SChatError. Also answers CQueryInfo(s).
 using System;
+using System.Collections.Generic;
 using gs.chat.msg;
 
 public static class ChatService
@@ -15,6 +16,9 @@ public static class ChatService
     public static Func<Role, bool> OnlyFriendChat = role => role.OnlyFriendChat;
 
     private static int s_sequenceId;
+
+    /// <summary>sequence id -> the session a chat was pushed on while its receiver was online</summary>
+    static readonly Dictionary<long, Net.Session> s_pushedOn = new Dictionary<long, Net.Session>();
 
     public static void Register(GameServer game)
     {
@@ -47,20 +51,26 @@ public static class ChatService
             reply.sendTime = chat.sendTime;
             reply.voiceTime = m.voiceTime;
             s.Send(reply);
+            if (other.Session != null)
+                s_pushedOn[chat.sequenceId] = other.Session;
             game.Send(other, chat);
         });
         game.On<CRequstOfflineChat>((s, m) =>
         {
             var role = game.RoleOf(s);
             if (role == null) return;
+            // what this session already got pushed is not sent again
+            Net.Session pushed;
             foreach (var chat in role.Chats)
-                s.Send(chat);
+                if (!s_pushedOn.TryGetValue(chat.sequenceId, out pushed) || pushed != s)
+                    s.Send(chat);
         });
         game.On<CYetReceiveChat>((s, m) =>
         {
             var role = game.RoleOf(s);
             if (role == null) return;
             role.Chats.RemoveAll(c => c.sequenceId == m.sequenceId);
+            s_pushedOn.Remove(m.sequenceId);
         });
         game.On<CQueryInfo>((s, m) =>
         {

@@ -41,7 +41,7 @@ public class BattleServerTests
         try
         {
             TestGame.Do("click Canvas/MainPanel/btn_limit");
-            Assert.True(TestGame.Until(() => battle.SelfPlayer != null && ViewMgr.Ins.IsShow<BattlePanel>(), 10));
+            Assert.True(TestGame.Until(() => battle.SelfPlayer != null && battle.SelfPlayer.mCell != null && ViewMgr.Ins.IsShow<BattlePanel>(), 10));
             Assert.Equal(Battle.Mode.Xianshi, battle.BattleMode);
 
             // out of home towards the middle of the map, one column aside, and back: a closed loop

@@ -27,7 +27,7 @@ public class LoginTests
         Assert.Equal(SystemInfo.deviceUniqueIdentifier, role.Account);
         Assert.Equal(role.Gold, roleMgr.Gold);
         Assert.Equal(role.Diamond, roleMgr.Diamond);
-        Assert.Contains("\"" + role.Name + "\"", Host.Show());
+        Assert.True(TestGame.Until(() => Host.Show().Contains("txt_role_name \"" + role.Name + "\"")), Host.Show());
     }
 
     /// <summary>J3: a login whose version the server refuses (SLoginError 5) shows string 177.</summary>

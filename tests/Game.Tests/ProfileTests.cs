@@ -69,14 +69,16 @@ public class ProfileTests
         TestGame.Do("type Canvas/GiveGiftPanel/m_buy_page/inp_num 2");
         TestGame.Do("click Canvas/GiveGiftPanel/m_buy_page/btn_buy");
         Assert.True(TestGame.Until(() => roleMgr.Diamond == diamond - 200));
+        // SGiveGift, which follows the money change, closes the buy page
+        Assert.True(TestGame.Until(() => !Host.Show().Contains("m_buy_page")));
         TestGame.Do("click Canvas/GiveGiftPanel/scp_gift/content/cell1");
         TestGame.Do("click Canvas/GiveGiftPanel/m_buy_page/btn_buy");
         Assert.True(TestGame.Until(() => roleMgr.Gold == gold - 400));
         Assert.Equal(diamond - 200, roleMgr.Diamond);
         TestGame.Do("click Canvas/GiveGiftPanel/btn_return");
 
-        Assert.Equal(2, b.Space.charm_level);
-        Assert.Equal(2 * 50 + 5 - 100, b.Space.charm_exp);
+        // the server raises the charm after it has sent the giver's money change
+        Assert.True(TestGame.Until(() => b.Space.charm_level == 2 && b.Space.charm_exp == 2 * 50 + 5 - 100));
         RoleMgr.OpenRoleSpace(b.Id);
         Assert.True(TestGame.Until(() => Host.Show().Contains("txt_num \"巧克力×1\"")));
         Assert.Contains("txt_num \"钻戒×2\"", Host.Show());

@@ -28,7 +28,7 @@ public class WatchSettingTests
             BattleService.Bs.Seconds = 1;
             foreach (var left in BattleService.Bs.Running())
                 if (!left.Started) Enter(left, true);
-            Assert.True(TestGame.Until(() => BattleService.Bs.Running().Count == 0, 30));
+            Assert.True(TestGame.Until(() => BattleService.Bs.Running().Count == 0, cfg.Consts.XianshiTime + 30));
             BattleService.Bs.Seconds = seconds;
             Room = BattleService.Bs.Join(Role, 1);
             Enter(Room, false);
