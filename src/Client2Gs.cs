@@ -17,7 +17,6 @@ public sealed class Client2Gs : Net.Manager {
     /// </summary>
     public static Client2Gs Ins = new Client2Gs();
 
-    private string mHost = string.Empty;
     /// <summary>
     /// The default server's port (LoginPanel), for a Connect that comes before any SetHost.
     /// </summary>
@@ -46,8 +45,10 @@ public sealed class Client2Gs : Net.Manager {
 
     }
 
+    /// <summary>
+    /// Only the port is kept: the host is the one of GameConst.ServerHost.
+    /// </summary>
     public void SetHost(string host, int port) {
-        mHost = host;
         mPort = port;
     }
 
