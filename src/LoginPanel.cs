@@ -65,6 +65,7 @@ public class LoginPanel : View
         UIEventListener.Get(btn_ServerList).onClick = OnClickServerList;
         UIEventListener.Get(btn_OldLeftServer).onClick = OnClickRecent1Server;
         UIEventListener.Get(btn_OldMiddleServer).onClick = OnClickRecent2Server;
+        UIContext.Attach(btn_OldMiddleServer, 1);
         SetInputText(inp_username, string.Empty);//清空账号信息
         SetInputText(inp_password, string.Empty);//清空密码信息
 

@@ -2,7 +2,7 @@
  * Base of every screen. ViewMgr creates a screen from its bundle; the screen's Awake binds its
  * widgets and registers it with ViewMgr.Ins.addView. Showing runs onInit once, then onShow with the
  * caller's parameter each time; Hide runs onHide and deactivates the screen. The static helpers set
- * the UI components of contract C4 (Text, InputField, Toggle, Image, RawImage) and load sprites and
+ * the UI components (Text, InputField, Toggle, Image, RawImage) and load sprites and
  * textures from bundles through ResMgr: a sprite path "dir/name" is the asset "name" of the bundle
  * "dir.ab"; a texture path "dir/name" is the bundle "dir/name.ab".
  */
@@ -64,10 +64,12 @@ public abstract class View : MonoBehaviour
     }
 
     /// <summary>
-    /// ViewMgr 调用：第一次显示先 onInit，每次显示 onShow
+    /// ViewMgr 调用：第一次显示先 onInit，每次显示 onShow；已显示时先 onHide，使 onShow/onHide 成对
     /// </summary>
     public void DoShow(object param)
     {
+        if (_isShow)
+            onHide();
         _isShow = true;
         gameObject.SetActive(true);
         if (!_inited)
@@ -207,14 +209,9 @@ public abstract class View : MonoBehaviour
         go.GetComponent<Image>().color = color;
     }
 
-    // The engine sketch's Image names no sprite member; the sprite is set when the engine has one.
-    private static readonly System.Reflection.PropertyInfo ImageSprite = typeof(Image).GetProperty("sprite");
-
     public static void SetSprite(GameObject go, Sprite sprite)
     {
-        Image image = go.GetComponent<Image>();
-        if (ImageSprite != null)
-            ImageSprite.SetValue(image, sprite, null);
+        go.GetComponent<Image>().sprite = sprite;
     }
 
     public static void SetSpriteAlpha(GameObject go, float alpha)
@@ -246,11 +243,16 @@ public abstract class View : MonoBehaviour
     }
 
     /// <summary>
-    /// 商品图标（icon/product.ab）；nativeSize 要求图片原始尺寸，替身引擎没有图片尺寸，不处理
+    /// 商品图标（icon/product.ab）；nativeSize 时按图片原始尺寸
     /// </summary>
     public static void SetProductSprite(GameObject go, string icon, bool nativeSize = true)
     {
-        SetSpriteAsync(go, "icon/product/" + icon);
+        ResMgr.Ins.LoadAssetFromAB<Sprite>("icon/product.ab", icon, go, sprite =>
+        {
+            SetSprite(go, sprite);
+            if (nativeSize)
+                go.GetComponent<Image>().SetNativeSize();
+        });
     }
 
     /// <summary>

@@ -1,5 +1,5 @@
 /*
- * Base of the client managers (Client2Gs, Client2Bs) and of the stand-in servers. Each instance
+ * Base of the client managers (Client2Gs, Client2Bs). Each instance
  * keeps its own registry of message prototypes keyed by getType, because the game server and
  * battle server codes overlap. For every received frame CreateMessage makes a fresh instance,
  * unmarshal fills it and dispatchMessage passes it on; this runs under one lock per manager, so
@@ -9,7 +9,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Share;
@@ -52,26 +51,6 @@ namespace Net
                 }
                 StartSession(client);
             });
-        }
-
-        /// <summary>
-        /// Server side: accepts connections on host:port (0 = any free port) and opens a session for
-        /// each; returns the port bound.
-        /// </summary>
-        protected int CreateServerSession(string host, int port)
-        {
-            TcpListener listener = new TcpListener(IPAddress.Parse(host), port);
-            listener.Start();
-            Thread thread = new Thread(() =>
-            {
-                while (true)
-                {
-                    StartSession(listener.AcceptTcpClient());
-                }
-            });
-            thread.IsBackground = true;
-            thread.Start();
-            return ((IPEndPoint)listener.LocalEndpoint).Port;
         }
 
         protected abstract void OnAddSession(Session session);
@@ -139,7 +118,7 @@ namespace Net
             OnDelSession(session);
         }
 
-        private void StartSession(TcpClient client)
+        protected void StartSession(TcpClient client)
         {
             Session session = new Session(this, client);
             OnAddSession(session);

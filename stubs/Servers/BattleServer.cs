@@ -12,7 +12,7 @@ using bs.battle.msg;
 using bs.online.msg;
 using Net;
 
-public class BattleServer : Manager
+public class BattleServer : ServerManager
 {
     private class Member
     {

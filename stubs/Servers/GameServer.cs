@@ -15,7 +15,7 @@ using gs.rolespace.msg;
 using gs.setting.msg;
 using gs.shop.msg;
 
-public class GameServer : Manager
+public class GameServer : ServerManager
 {
     private readonly RoleStore m_store;
     private readonly Dictionary<int, Action<Session, Message>> m_handlers = new Dictionary<int, Action<Session, Message>>();

@@ -184,16 +184,4 @@ public static class RankService
         one.photo_vision = role.Space.basicInfo.photo_vision;
         return one;
     }
-
-    static LookPhotoRole Enemy(Role role, long otherId, int now)
-    {
-        LookPhotoRole enemy;
-        if (!role.Enemies.TryGetValue(otherId, out enemy))
-        {
-            role.Enemies[otherId] = enemy = new LookPhotoRole();
-            enemy.roleInfo.roleId = otherId;
-        }
-        enemy.lastBattleTime = now;
-        return enemy;
-    }
 }

@@ -66,8 +66,9 @@ public class MailGmTests
     /// <summary>
     /// J1: a resource server of the test's own at a newer version; ResUpdateMgr.Load (as the
     /// loading screen runs it at the start) asks to download, writes the changed file under the
-    /// persistent res folder and refuses the file whose MD5 does not match, keeping it out of the
-    /// local file list so that the next update fetches it again.
+    /// persistent res folder, leaves the file that equals the shipped one (by the shipped file
+    /// list), and refuses the file whose MD5 does not match, keeping it out of the local file list
+    /// so that the next update fetches it again.
     /// </summary>
     [Fact]
     public void HotUpdateWritesTheChangedFileAndRefusesAWrongMd5()
@@ -79,8 +80,11 @@ public class MailGmTests
         byte[] good = Encoding.UTF8.GetBytes("new table"), bad = Encoding.UTF8.GetBytes("tampered");
         File.WriteAllBytes(Path.Combine(dir, "files", "cfg", "cfg.Good.oc"), good);
         File.WriteAllBytes(Path.Combine(dir, "files", "cfg", "cfg.Bad.oc"), bad);
+        byte[] shipped = File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, "cfg", "cfg.Strings.oc"));
+        File.WriteAllBytes(Path.Combine(dir, "files", "cfg", "cfg.Strings.oc"), shipped);
         File.WriteAllText(Path.Combine(dir, "files", "filelist.txt"),
-            "/cfg/cfg.Good.oc;" + ResUpdateMgr.GetFileMd5(good) + ";9\n/cfg/cfg.Bad.oc;" + ResUpdateMgr.GetFileMd5(good) + ";8\n");
+            "/cfg/cfg.Good.oc;" + ResUpdateMgr.GetFileMd5(good) + ";9\n/cfg/cfg.Bad.oc;" + ResUpdateMgr.GetFileMd5(good) + ";8\n"
+            + "/cfg/cfg.Strings.oc;" + ResUpdateMgr.GetFileMd5(shipped) + ";" + shipped.Length + "\n");
         string http = "http://127.0.0.1:" + new HttpServer(dir, dir).Start(0);
 
         string version = GameConst.Version, versionPath = GameConst.ServerVisionPath, resPath = GameConst.ResServerPath;
@@ -106,7 +110,10 @@ public class MailGmTests
         GameConst.Version = version;
         Assert.Equal(good, File.ReadAllBytes(Utils.GetPersistentPath("res/cfg/cfg.Good.oc")));
         Assert.False(File.Exists(Utils.GetPersistentPath("res/cfg/cfg.Bad.oc")));
+        Assert.False(File.Exists(Utils.GetPersistentPath("res/cfg/cfg.Strings.oc")));
         var local = ResUpdateMgr.DicGet(File.ReadAllText(Utils.GetPersistentPath("res/" + GameConst.LocalFileListpath)));
-        Assert.Equal(new[] { "/cfg/cfg.Good.oc" }, local.Keys.ToArray());
+        Assert.Contains("/cfg/cfg.Good.oc", local.Keys);
+        Assert.Contains("/cfg/cfg.Strings.oc", local.Keys);
+        Assert.DoesNotContain("/cfg/cfg.Bad.oc", local.Keys);
     }
 }

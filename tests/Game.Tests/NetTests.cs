@@ -77,7 +77,7 @@ public class NetTests
         Assert.Null(client.Next(300));
     }
 
-    class Loop : Manager
+    class Loop : ServerManager
     {
         private readonly BlockingCollection<object> mEvents = new BlockingCollection<object>();
 

@@ -11,10 +11,13 @@
  * entry's fields separated by ',' (an empty cell is an empty list).
  * A file whose first line is "field<TAB>value" holds a single record, one field per line as
  * name:type<TAB>value (used by Consts).
+ *
+ * Then it writes the list of the packaged files, <dir>/../version/filelist.txt (see WriteFileList).
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using Share;
 
 public static class Program
@@ -55,7 +58,29 @@ public static class Program
                 return 1;
             }
         }
+        WriteFileList(Path.GetDirectoryName(Path.GetFullPath(dir)));
         return 0;
+    }
+
+    /// <summary>
+    /// version/filelist.txt under root (StreamingAssets): a line "/path;md5;size" for each file that
+    /// ships there, the tables' sources, the version folder and the settings aside; ResUpdateMgr
+    /// compares it with the resource server's list.
+    /// </summary>
+    static void WriteFileList(string root)
+    {
+        string[] files = Directory.GetFiles(root, "*", SearchOption.AllDirectories);
+        Array.Sort(files, StringComparer.Ordinal);
+        StringBuilder list = new StringBuilder();
+        foreach (string file in files)
+        {
+            string path = file.Substring(root.Length).Replace('\\', '/');
+            if (path.StartsWith("/cfg/src/") || path.StartsWith("/version/") || path == "/settings.txt")
+                continue;
+            byte[] bytes = File.ReadAllBytes(file);
+            list.Append(path).Append(';').Append(ResUpdateMgr.GetFileMd5(bytes)).Append(';').Append(bytes.Length).Append('\n');
+        }
+        File.WriteAllText(Path.Combine(root, "version", "filelist.txt"), list.ToString());
     }
 
     /// <summary>

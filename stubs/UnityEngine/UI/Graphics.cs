@@ -60,6 +60,12 @@ namespace UnityEngine.UI
         public float fillAmount { get => m_FillAmount; set { m_FillAmount = Mathf.Clamp01(value); SetVerticesDirty(); } }
         public override Texture mainTexture => m_Sprite != null && m_Sprite.texture != null ? (Texture)m_Sprite.texture : s_WhiteTexture;
 
+        /// <summary>Sizes the rect to the sprite's own size.</summary>
+        public void SetNativeSize()
+        {
+            if (m_Sprite != null && rectTransform != null) rectTransform.sizeDelta = new Vector2(m_Sprite.rect.width, m_Sprite.rect.height);
+        }
+
         public virtual void CalculateLayoutInputHorizontal() { }
         public virtual void CalculateLayoutInputVertical() { }
         public virtual float minWidth => 0;
