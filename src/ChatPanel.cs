@@ -71,6 +71,7 @@ public class ChatPanel : View
         SReceiveChat.handler += SReceiveChatHandle;
         SSendMsg.handler += SSendMsgHandle;
         SQueryInfo.handler += SQueryInfoHandle;
+        SChatError.handler += SChatErrorHandle;
 
         GVoiceEvent.onUpdateVoiceFileSuccess += OnUpdateVoiceFileSuccess;
         GVoiceEvent.onUpdateVoiceFileFail += OnUpdateVoiceFileFail;
@@ -95,6 +96,7 @@ public class ChatPanel : View
         SReceiveChat.handler -= SReceiveChatHandle;
         SSendMsg.handler -= SSendMsgHandle;
         SQueryInfo.handler -= SQueryInfoHandle;
+        SChatError.handler -= SChatErrorHandle;
         GVoiceEvent.onUpdateVoiceFileSuccess -= OnUpdateVoiceFileSuccess;
         GVoiceEvent.onUpdateVoiceFileFail -= OnUpdateVoiceFileFail;
         GVoiceEvent.onDownloadVoiceFileSuccess -= OnDownloadVoiceFileSuccess;
@@ -104,6 +106,11 @@ public class ChatPanel : View
     }
 
     private void SQueryInfoHandle(SQueryInfo s)
+    {
+        Refresh();
+    }
+
+    private void SChatErrorHandle(SChatError s)
     {
         Refresh();
     }

@@ -39,7 +39,7 @@ public class ShopPanel : View
             if (_pageType == PageType.Money)
                 return; 
             _pageType = PageType.Money;
-            _moneyPageType = MoneyPageType.Gold;
+            _moneyPageType = MoneyPageType.Diamond;
             ChangePage();
         };
         UIEventListener.Get(btn_add_diamond).onClick = o =>

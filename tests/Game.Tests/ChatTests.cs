@@ -63,13 +63,20 @@ public class ChatTests : IDisposable
         long bId = b.Login("chat_" + Guid.NewGuid().ToString("N"));
         Servers.Roles.Get(bId).OnlyFriendChat = true;
 
-        var mine = new ClientRoleChatOne();
-        mine.type = (int)ChatTipEnum.tip_mybom;
-        mine.text = "你好";
-        Singleton<ChatMgr>.Ins.Send(bId, mine);
-        var msgs = Singleton<ChatMgr>.Ins.GetClientRoleChat(bId).getMsgs();
-        Assert.True(TestGame.Until(() => msgs.Last().type == (int)ChatTipEnum.tip_sys));
-        Assert.False(mine.isSucess);
+        // the open chat shows the refusal at once
+        Singleton<ChatMgr>.Ins.ShowChat(Servers.Roles.Get(bId).Space.basicInfo);
+        try
+        {
+            TestGame.Do("type " + Panel + "inp_text 你好");
+            TestGame.Do("click " + Panel + "btn_send");
+            Assert.True(TestGame.Until(() => Host.Show().Contains("txt_system_content \"消息已发出，但被对方拒收了\"")));
+            var msgs = Singleton<ChatMgr>.Ins.GetClientRoleChat(bId).getMsgs();
+            Assert.False(msgs.Single(m => m.type == (int)ChatTipEnum.tip_mybom).isSucess);
+        }
+        finally
+        {
+            TestGame.Do("click Canvas/ChatPanel/btn_return");
+        }
     }
 
     [Fact]

@@ -15,7 +15,7 @@ public class ProfileTests
 
     /// <summary>
     /// J20: the lobby head opens the own profile; an over-long name comes back refused (alert 12)
-    /// and changes nothing; a new name and age come back and show on the profile and the lobby.
+    /// and changes nothing; a new name, age and sex come back and show on the profile and the lobby.
     /// </summary>
     [Fact]
     public void ChangeInfoRoundTripRefusesAnOverLongName()
@@ -33,12 +33,14 @@ public class ProfileTests
         Open<ChangeInfoPanel>(Page + "m_btn_my/btn_change_info");
         TestGame.Do("type Canvas/ChangeInfoPanel/inp_name " + name);
         TestGame.Do("type Canvas/ChangeInfoPanel/inp_age 25");
+        TestGame.Do("click Canvas/ChangeInfoPanel/m_sex/m_female");
         TestGame.Do("click Canvas/ChangeInfoPanel/btn_close");
         Assert.True(TestGame.Until(() => roleMgr.RoleName == name));
         string shown = Host.Show();
         Assert.Contains("txt_role_name \"" + name + "\"", shown);
         Assert.Contains("txt_player_name \"" + name + "\"", shown);
         Assert.Contains("txt_base_info \"25岁", shown);
+        Assert.Matches("gender\n *m_female\n", shown);
         Assert.Equal(name, Servers.Roles.Get(roleMgr.RoleId).Name);
         TestGame.Do("click Canvas/InfoPanel/btn_return");
     }

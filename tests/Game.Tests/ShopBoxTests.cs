@@ -46,7 +46,7 @@ public class ShopBoxTests
         Click(Shop + "cell1/m_select/m_no_level/btn_buy_no_level", () => Host.Show().Contains(Utils.GetString(18)));
         Assert.False(ViewMgr.Ins.IsShow<MessageBoxPanel>());
 
-        Click("Canvas/ShopPanel/m_my_money/btn_add_diamond", () => Text("Canvas/ShopPanel/m_money_page/scp_diamond/content/cell0/baoshi/Image/txt_name") == "60钻石");
+        Click("Canvas/ShopPanel/m_my_money/btn_add_gold", () => Text("Canvas/ShopPanel/m_money_page/scp_diamond/content/cell0/baoshi/Image/txt_name") == "60钻石");
         Click("Canvas/ShopPanel/m_money_page/scp_diamond/content/cell0", () => ViewMgr.Ins.IsShow<MessageBoxPanel>());
         TestGame.Do("click Canvas/MessageBoxPanel/btn_ok");
         Sync();
