@@ -55,11 +55,8 @@ public class BattleRulesTests
     }
 
     [Fact]
-    public void RectsCoverTheirBorderCellsAndGrowWithOwnedCells()
+    public void HomeRectGrowsToIncludeOwnedCells()
     {
-        var photo = new IntRect(5, 5 + BattleMap.PhotoWidthByCell - 1, 45, 45 + BattleMap.PhotoHeightByCell - 1);
-        Assert.Equal(64, photo.Width * photo.Height); // BattleMap.SetPhotoRect: 8x8 cells of a photo tile
-
         var home = new IntRect();
         home.Set(10, 12, 20, 22); // Player.Birth: left, right, bottom, top
         home.EnlargeToInclude(25, 8); // MapCell.SetOwner(row 25, col 8)

@@ -49,7 +49,7 @@ public class BattleServerTests
             int home = self.HomeCellNum;
             int up = self.mCell.Row < 30 ? 1 : -1;
             Turn(0, up * 50);
-            TestGame.Until(() => false, 1);
+            TestGame.Do("wait 1");
             int col = self.mCell.Col;
             Turn(col < 30 ? 50 : -50, 0);
             Assert.True(TestGame.Until(() => self.mCell.Col != col, 2));
@@ -75,11 +75,11 @@ public class BattleServerTests
             Assert.Equal(Servers.Roles.Get(roleMgr.RoleId).Gold, roleMgr.Gold);
 
             // the level page, the reward page (the coins given), the finish list with the rank and area
-            TestGame.Until(() => false, 1.2f);
+            TestGame.Do("wait 1.2");
             if (GameObject.Find("Canvas/BattleEndPanel/m_rankPanel") != null)
                 TestGame.Do("click Canvas/BattleEndPanel/m_rankPanel/btn_rankPanelContinue");
             Assert.Equal(won.ToString(), Label(rank <= 3 ? "m_boxPanel/m_boxAndCoin/txt_boxCoinNum" : "m_boxPanel/m_onlyGetCoin/txt_onlyCoinCoinNum"));
-            TestGame.Until(() => false, 1.2f);
+            TestGame.Do("wait 1.2");
             TestGame.Do("click Canvas/BattleEndPanel/m_boxPanel/btn_boxContinue");
             Assert.Equal(rank.ToString(), Label("m_finishPanel/m_myRank/txt_rank"));
             Assert.Equal(string.Format("{0:N2} ", self.HomeCellNum / 3600f * 100f) + "%", Label("m_finishPanel/m_myRank/txt_area"));
@@ -111,7 +111,7 @@ public class BattleServerTests
             // history (passed over) and the client asks for the frames it lacks
             Client2Bs.Ins.Close(false);
             Assert.True(TestGame.Until(() => ViewMgr.Ins.IsShow<MessageBoxPanel>(), 2));
-            TestGame.Until(() => false, 0.5f);
+            TestGame.Do("wait 0.5");
             int tick = battle.TickNum;
             TestGame.Do("click Canvas/MessageBoxPanel/btn_ok");
             Assert.True(TestGame.Until(() => battle.TickNum > tick + 20, 5));

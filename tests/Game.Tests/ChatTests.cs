@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using gs.chat.msg;
 using gs.online.msg;
@@ -116,32 +119,98 @@ public class ChatTests : IDisposable
         Assert.Equal(10, back.getMsgs().Count);
     }
 
-    /// <summary>J25: the battle's voice button (StartSpeak) joins the room with the mic open, and another member's voice is reported.</summary>
+    /// <summary>
+    /// J25: in an online match with another phone (a second Player process on the same servers and
+    /// voice service), the battle's voice button joins the voice room with the mic open, and the
+    /// other phone's battle screen shows the speaker.
+    /// </summary>
     [Fact]
-    public void SpeakingInABattleJoinsTheVoiceRoomAndHearsTheOthers()
+    public void SpeakingInABattleIsHeardOnTheOtherPhone()
     {
         TestGame.EnterLobby();
-        var voice = SingletonMono<GVoiceMgr>.Ins;
-        string room = Guid.NewGuid().ToString("N");
-        int joined = 0, speaking = 0;
-        Utils.IntDelegate onJoin = id => joined = id, onSpeak = id => speaking = id;
-        GVoiceEvent.onJoinRoomSuccess += onJoin;
-        GVoiceEvent.onMemberVoice += onSpeak;
-        try
+        // both phones go to a room that starts with them: the matches earlier tests left are over first
+        Assert.True(TestGame.Until(() => BattleService.Bs.Running().TrueForAll(room => !room.Started), 30));
+        int seconds = BattleService.Bs.Seconds;
+        BattleService.Bs.Seconds = 20;
+        var battle = Battle.Ins;
+        using (var other = new Phone())
         {
-            voice.StartSpeak(room);
-            Assert.True(TestGame.Until(() => joined != 0));
-            // the stand-in's room folder: one file per member whose mic is open
-            string dir = System.IO.Path.Combine(Environment.GetEnvironmentVariable("GAME_VOICE_STORE"), "rooms", room);
-            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dir, joined.ToString())));
-            System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "4242"), "");
-            Assert.True(TestGame.Until(() => speaking == 4242));
+            try
+            {
+                other.Do("type Canvas/LoginPanel/m_PlatformLoginPanel/inp_username other", "LoginPanel");
+                other.Do("click Canvas/LoginPanel/m_PlatformLoginPanel/btn_ok");
+                other.Do("click Canvas/LoginPanel/m_ServerPanel/m_StartGamePanel/btn_EnterGame");
+                other.Do("click Canvas/MainPanel/btn_limit", "MainPanel");
+                other.Do("click Canvas/GameDesPanel/btn_ok", "GameDesPanel");
+                other.Expect("btn_voice");
+
+                TestGame.Do("click Canvas/MainPanel/btn_limit");
+                Assert.True(TestGame.Until(() => battle.SelfPlayer != null && battle.AlivePlayerList.Count >= 2 && ViewMgr.Ins.IsShow<BattlePanel>(), 10), Host.Show());
+                TestGame.Do("click Canvas/BattlePanel/m_main/m_voice/btn_voice");
+                other.Expect("speakBengin:" + Singleton<RoleMgr>.Ins.RoleName);
+                other.Expect("m_otherPlayerVoice");
+            }
+            finally
+            {
+                BattleService.Bs.Seconds = seconds;
+                battle.Close();
+                ViewMgr.Ins.JumpToView<MainPanel>(null, true);
+            }
         }
-        finally
+    }
+
+    /// <summary>Another phone: the Player host in a process of its own, with a phone folder of its own, driven through its input.</summary>
+    class Phone : IDisposable
+    {
+        private readonly Process mProcess;
+        private readonly StringBuilder mOutput = new StringBuilder();
+        private int mRead;
+
+        public Phone()
         {
-            voice.QuitRoom(room);
-            GVoiceEvent.onJoinRoomSuccess -= onJoin;
-            GVoiceEvent.onMemberVoice -= onSpeak;
+            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"");
+            start.Environment["GAME_PERSISTENT_PATH"] = Path.Combine(Path.GetTempPath(), "game-phone-" + Guid.NewGuid().ToString("N"));
+            start.RedirectStandardInput = start.RedirectStandardOutput = start.RedirectStandardError = true;
+            start.StandardOutputEncoding = start.StandardErrorEncoding = Encoding.UTF8;
+            mProcess = Process.Start(start);
+            DataReceivedEventHandler keep = (sender, e) => { lock (mOutput) mOutput.AppendLine(e.Data); };
+            mProcess.OutputDataReceived += keep;
+            mProcess.ErrorDataReceived += keep;
+            mProcess.BeginOutputReadLine();
+            mProcess.BeginErrorReadLine();
+        }
+
+        /// <summary>Carries out the command once the phone shows what it needs (when given).</summary>
+        public void Do(string command, string needs = null)
+        {
+            if (needs != null) Expect(needs);
+            mProcess.StandardInput.WriteLine(command);
+        }
+
+        /// <summary>Runs the test game's frames until the phone's output (its log, and its screen asked for every half second) shows text.</summary>
+        public void Expect(string text)
+        {
+            float asked = -1;
+            Assert.True(TestGame.Until(() =>
+            {
+                lock (mOutput)
+                {
+                    int at = mOutput.ToString().IndexOf(text, mRead, StringComparison.Ordinal);
+                    if (at >= 0) { mRead = at; return true; }
+                }
+                if (Time.time - asked >= 0.5f)
+                {
+                    asked = Time.time;
+                    mProcess.StandardInput.WriteLine("show");
+                }
+                return false;
+            }, 30), "the other phone did not show " + text + "\n" + mOutput);
+        }
+
+        public void Dispose()
+        {
+            if (!mProcess.HasExited) mProcess.Kill();
+            mProcess.Dispose();
         }
     }
 

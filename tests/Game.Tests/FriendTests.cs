@@ -256,7 +256,7 @@ public class FriendTests
             TestGame.Do("click Canvas/FriendFiltratePanel/btn_confirm");
             Until(() => Shown(prefix).Count == 20);
             NextPage();
-            TestGame.Until(() => Shown(prefix).Count == expected.Count);
+            Until(() => Shown(prefix).Count == expected.Count);
             Assert.Equal(expected, Shown(prefix));
         }
         finally

@@ -1,27 +1,38 @@
+using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class LoginTests
 {
-    /// <summary>J1/J2: Main starts in the frame loop, loads the tables and opens the login screen.</summary>
+    /// <summary>
+    /// J1/J2: Main starts in the frame loop, loads the tables, ends the version check (the
+    /// resource server has the shipped version) and opens the login screen on its account entry.
+    /// </summary>
     [Fact]
     public void StartLoadsTheTablesAndOpensTheLoginScreen()
     {
         TestGame.Start();
+        Assert.Equal("当前版本过低，请下载最新版本", Utils.GetString(177));
         Assert.NotNull(cfg.LevelCfg.Get(1));
-        Assert.Equal(Utils.GetString(177), cfg.Strings.Get(177).content);
-        Assert.Contains("LoginPanel", TestGame.LoginScreen);
+        Assert.False(ResUpdateMgr.IsUpdate);
+        Assert.Equal(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "version", "version.txt")).Trim(), GameConst.Version);
+        Assert.Contains("  LoginPanel\n    m_ServerPanel\n    m_PlatformLoginPanel\n      inp_username [input \"\"]\n", TestGame.LoginScreen);
+        Assert.DoesNotContain("m_StartGamePanel", TestGame.LoginScreen);
         Assert.DoesNotContain("LoadingPanel", TestGame.LoginScreen);
     }
 
     /// <summary>
-    /// J3/J4: Enter Game connects to the stand-in game server, the device login fills RoleMgr with
-    /// the role the server keeps, and the lobby shows its name.
+    /// J3/J4: the server list shows the four servers and pt服 picked from it sets its port; Enter
+    /// Game connects to the stand-in game server, the device login fills RoleMgr with the role the
+    /// server keeps, and the lobby shows its name.
     /// </summary>
     [Fact]
-    public void DeviceLoginOpensTheLobbyWithTheServersRole()
+    public void DeviceLoginOnAServerFromTheListOpensTheLobbyWithTheServersRole()
     {
         TestGame.EnterLobby();
+        Assert.Matches("\"pt服\"[^\"]+\"体验服\"[^\"]+\"王小明Eclipse\"[^\"]+\"王小明JDK \"", TestGame.ServerList.Substring(TestGame.ServerList.IndexOf("scp_heros")));
+        Assert.Equal(9002, typeof(Client2Gs).GetField("mPort", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Client2Gs.Ins));
         var roleMgr = Singleton<RoleMgr>.Ins;
         var role = Servers.Roles.Get(roleMgr.RoleId);
         Assert.Equal(SystemInfo.deviceUniqueIdentifier, role.Account);
@@ -48,7 +59,7 @@ public class LoginTests
             Servers.Game.Version = version;
             ViewMgr.Ins.HideView<MessageBoxPanel>();
             Client2Gs.Ins.Connect();
-            TestGame.Until(() => Singleton<RoleMgr>.Ins.RoleId != 0 && Client2Gs.Ins.IsSessionExist);
+            Assert.True(TestGame.Until(() => Singleton<RoleMgr>.Ins.RoleId != 0 && Client2Gs.Ins.IsSessionExist));
         }
     }
 }

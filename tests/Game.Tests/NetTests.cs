@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Reflection;
 using Net;
 using Share;
 using Xunit;
@@ -16,6 +17,8 @@ public class NetTests
         {
             foreach (var msg in lists[i])
             {
+                int n = 0;
+                Fill(msg, ref n);
                 byte[] body = msg.marshal(new Octets()).getBytes();
                 byte[] wire = new Octets().push(msg.getType()).push(new Octets(body, body.Length)).getBytes();
 
@@ -29,6 +32,35 @@ public class NetTests
                 Assert.Equal(body, got.marshal(new Octets()).getBytes());
             }
         }
+    }
+
+    /// <summary>Sets every public field of o, nested records and one entry of each collection included, each to a value of its own.</summary>
+    static void Fill(object o, ref int n)
+    {
+        foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            if (!f.IsInitOnly) f.SetValue(o, Value(f.FieldType, ref n));
+    }
+
+    static object Value(Type t, ref int n)
+    {
+        n++;
+        if (t == typeof(int)) return n;
+        if (t == typeof(long)) return (long)n << 33;
+        if (t == typeof(short)) return (short)n;
+        if (t == typeof(byte)) return (byte)n;
+        if (t == typeof(bool)) return true;
+        if (t == typeof(string)) return "字" + n;
+        if (t == typeof(Octets)) return new Octets().push(n);
+        object value = Activator.CreateInstance(t);
+        if (t.IsGenericType)
+        {
+            Type[] args = t.GetGenericArguments();
+            object[] entry = new object[args.Length];
+            for (int i = 0; i < args.Length; i++) entry[i] = Value(args[i], ref n);
+            t.GetMethod("Add", args).Invoke(value, entry);
+        }
+        else Fill(value, ref n);
+        return value;
     }
 
     [Fact]

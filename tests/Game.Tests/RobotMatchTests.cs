@@ -35,7 +35,7 @@ public class RobotMatchTests
         for (int f = 0; f < 30 * 30 && !(leftPatrol && captured); f++)
         {
             if (f % 3 == 0) { TestGame.Do(Joystick + turns[f / 3 % 4]); TestGame.Do(Joystick + "0 0"); }
-            PlayerLoop.Step(PlayerLoop.FrameTime);
+            TestGame.Frame();
             foreach (RobotPlayer robot in battle.AlivePlayerList.OfType<RobotPlayer>())
             {
                 leftPatrol |= State(robot) != StateID.Patrol;

@@ -30,27 +30,47 @@ public static class TestGame
         LoginScreen = Host.Show();
     }
 
-    /// <summary>Starts the game if needed and logs in to the lobby, the tutorial taken as done.</summary>
+    /// <summary>What the screen showed when the server list had opened at the first login.</summary>
+    public static string ServerList;
+
+    /// <summary>
+    /// Starts the game if needed and logs in to the lobby, the tutorial taken as done: the first
+    /// time from the login screen, choosing pt服 from the server list; later from wherever the last
+    /// test left the game (a match, a screen over the lobby, a closed connection).
+    /// </summary>
     public static void EnterLobby()
     {
         Start();
-        if (ViewMgr.Ins.IsShow<MainPanel>() && Client2Gs.Ins.IsSessionExist) return;
         PlayerPrefsData.NeedOpenNewPlayerBoot = false;
         PlayerPrefsData.NeedOpenGamePlayDes = false;
-        Do("type Canvas/LoginPanel/m_PlatformLoginPanel/inp_username tester");
-        Do("click Canvas/LoginPanel/m_PlatformLoginPanel/btn_ok");
-        Do("click Canvas/LoginPanel/m_ServerPanel/m_StartGamePanel/btn_EnterGame");
-        if (!Until(() => Singleton<RoleMgr>.Ins.RoleId != 0 && ViewMgr.Ins.IsShow<MainPanel>(), 30))
+        if (ViewMgr.Ins.IsShow<LoginPanel>())
+        {
+            Do("type Canvas/LoginPanel/m_PlatformLoginPanel/inp_username tester");
+            Do("click Canvas/LoginPanel/m_PlatformLoginPanel/btn_ok");
+            Do("click Canvas/LoginPanel/m_ServerPanel/m_StartGamePanel/btn_ServerList");
+            ServerList = Host.Show();
+            Do("click Canvas/LoginPanel/m_ServerPanel/m_ServerListPanel/scp_heros/content/cell0/btn_serverBtn");
+            Do("click Canvas/LoginPanel/m_ServerPanel/m_StartGamePanel/btn_EnterGame");
+        }
+        else
+        {
+            Battle.Ins.Close();
+            foreach (View view in GameObject.Find("Canvas").GetComponentsInChildren<View>())
+                if (!(view is MainPanel)) view.Hide();
+            if (!ViewMgr.Ins.IsShow<MainPanel>()) ViewMgr.Ins.ShowView<MainPanel>(null, true);
+            if (!Client2Gs.Ins.IsSessionExist) Client2Gs.Ins.Connect();
+        }
+        if (!Until(() => Singleton<RoleMgr>.Ins.RoleId != 0 && Client2Gs.Ins.IsSessionExist && ViewMgr.Ins.IsShow<MainPanel>(), 30))
             throw new TimeoutException("the lobby did not open\n" + Host.Show());
     }
 
-    /// <summary>Carries out one host command; fails on an error line.</summary>
+    /// <summary>Carries out one host command and runs a frame; fails on an error line.</summary>
     public static string Do(string command)
     {
         string output = Host.Execute(command);
         if (output.StartsWith("error:"))
             throw new InvalidOperationException(command + ": " + output);
-        PlayerLoop.Step(PlayerLoop.FrameTime);
+        Frame();
         return output;
     }
 
@@ -61,9 +81,20 @@ public static class TestGame
         while (!done())
         {
             if (clock.Elapsed.TotalSeconds > seconds) return false;
-            Thread.Sleep(2);
-            PlayerLoop.Step(PlayerLoop.FrameTime);
+            Frame();
         }
         return true;
+    }
+
+    static readonly Stopwatch s_clock = Stopwatch.StartNew();
+    static double s_lastFrame;
+
+    /// <summary>One frame at the game's pace: no sooner than a frame's time after the last one.</summary>
+    public static void Frame()
+    {
+        double wait = s_lastFrame + PlayerLoop.FrameTime - s_clock.Elapsed.TotalSeconds;
+        if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
+        s_lastFrame = s_clock.Elapsed.TotalSeconds;
+        PlayerLoop.Step(PlayerLoop.FrameTime);
     }
 }

@@ -9,7 +9,7 @@ public class TutorialTests
     static void Run(float seconds)
     {
         for (float t = 0; t < seconds; t += PlayerLoop.FrameTime)
-            PlayerLoop.Step(PlayerLoop.FrameTime);
+            TestGame.Frame();
     }
 
     // Holds the joystick in each direction ("DX DY/seconds") in turn, then lets the panel come back.
