@@ -116,7 +116,7 @@ public class BattleServerTests
             TestGame.Do("click Canvas/MessageBoxPanel/btn_ok");
             Assert.True(TestGame.Until(() => battle.TickNum > tick + 20, 5));
             Assert.Same(self, battle.SelfPlayer);
-            Assert.True(TestGame.Until(() => ViewMgr.Ins.IsShow<BattleEndPanel>(), 8));
+            Assert.True(TestGame.Until(() => ViewMgr.Ins.IsShow<BattleEndPanel>(), 8), Host.Show());
         }
         finally
         {

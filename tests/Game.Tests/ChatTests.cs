@@ -131,7 +131,7 @@ public class ChatTests : IDisposable
         // both phones go to a room that starts with them: the matches earlier tests left are over first
         Assert.True(TestGame.Until(() => BattleService.Bs.Running().TrueForAll(room => !room.Started), 30));
         int seconds = BattleService.Bs.Seconds;
-        BattleService.Bs.Seconds = 20;
+        BattleService.Bs.Seconds = 15;
         var battle = Battle.Ins;
         using (var other = new Phone())
         {
@@ -146,8 +146,11 @@ public class ChatTests : IDisposable
 
                 TestGame.Do("click Canvas/MainPanel/btn_limit");
                 Assert.True(TestGame.Until(() => battle.SelfPlayer != null && battle.AlivePlayerList.Count >= 2 && ViewMgr.Ins.IsShow<BattlePanel>(), 10), Host.Show());
+                // the other phone has this role's player in its match (its speak id needs it), then this role speaks
+                string name = Singleton<RoleMgr>.Ins.RoleName;
+                other.Expect("txt_name \"" + name + "\"");
                 TestGame.Do("click Canvas/BattlePanel/m_main/m_voice/btn_voice");
-                other.Expect("speakBengin:" + Singleton<RoleMgr>.Ins.RoleName);
+                other.Expect("speakBengin:" + name);
                 other.Expect("m_otherPlayerVoice");
             }
             finally

@@ -36,7 +36,7 @@ public static class TestGame
     /// <summary>
     /// Starts the game if needed and logs in to the lobby, the tutorial taken as done: the first
     /// time from the login screen, choosing pt服 from the server list; later from wherever the last
-    /// test left the game (a match, a screen over the lobby, a closed connection).
+    /// test left the game (a match, once it is over; a screen over the lobby; a closed connection).
     /// </summary>
     public static void EnterLobby()
     {
@@ -54,6 +54,10 @@ public static class TestGame
         }
         else
         {
+            // a match the role left goes on at the battle server, and the next one would enter it again
+            long id = Singleton<RoleMgr>.Ins.RoleId;
+            if (!Until(() => !BattleService.Bs.Running().Exists(room => room.Started && room.RoleIds.Contains(id)), 60))
+                throw new TimeoutException("the role's match did not end");
             Battle.Ins.Close();
             foreach (View view in GameObject.Find("Canvas").GetComponentsInChildren<View>())
                 if (!(view is MainPanel)) view.Hide();
