@@ -1,7 +1,8 @@
 // Stand-in for the game server's battle module and its half of the battle server: CClickBattle puts
 // the role into a room of the stand-in battle server (BattleServer) and answers SClickBattle with
-// its address 127.0.0.1, port, key and room; after a match the role's report gives its rank, and
-// with it the reward the result screen shows: SBattleDropBox (a box for the first three), STotalBattleNumChange,
+// its address 127.0.0.1, port, key and room; after a match the role's report gives its kills and
+// area for the boards (RankService) and its rank, and with it the reward the result screen shows:
+// SBattleDropBox (a box for the first three), STotalBattleNumChange,
 // SGoldChange (LevelCfg.rankGold of the rank) and SLevelChange (a star up when the rank is within
 // rankRole_addStar, down from rankRole_cutStar on, never below level 1), which opens BattleEndPanel.
 using System.Collections.Generic;
@@ -11,6 +12,7 @@ using bs.battle.msg;
 using cfg;
 using gs.battle.msg;
 using gs.box.msg;
+using gs.rank.msg;
 using gs.role.msg;
 using gs.rolespace.msg;
 
@@ -95,14 +97,18 @@ public static class BattleService
     }
 
     /// <summary>
-    /// The role's rank among the records (area, then kills, as BattleEndPanel ranks them) and its
-    /// reward, sent in the order the client wants them: SLevelChange last, as it opens the result.
+    /// The role's rank among the records and its reward, sent in the order the client wants them:
+    /// SLevelChange last, as it opens the result. The client sends the living players as its battle
+    /// board ranked them by area, then kills (BattlePanel.UpdateBattleRank, each second), then the
+    /// dead in the order they died, which BattleEndPanel ranks last: the rank is the place in that
+    /// order. The role's kills and area go to the online match boards.
     /// </summary>
     public static void Reward(Role role, long roomId, List<BattleRecord> records)
     {
-        var order = records.OrderByDescending(r => r.occupyLand).ThenByDescending(r => r.kill).ToList();
-        int rank = order.FindIndex(r => r.roleId == role.Id) + 1;
+        int rank = records.FindIndex(r => r.roleId == role.Id) + 1;
         if (rank == 0) return;
+        RankService.Record(role, EnumRankType.Role2Role_KillNum, records[rank - 1].kill);
+        RankService.Record(role, EnumRankType.Role2Role_OccupyLand, records[rank - 1].occupyLand);
 
         var space = role.Space;
         int oldLevel = space.battleLevel;

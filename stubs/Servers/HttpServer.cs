@@ -4,10 +4,13 @@
 //                                back to version/version.txt, as StreamingAssets keeps it)
 //   POST /feedback               keeps each post as a file under <data>/feedback, answers SUCCESS
 //   POST|GET /photo/<roleId>_<vision>.jpg   keeps and serves photo bytes under <data>/photo
-//   GET  /v3/geocode/regeo       reverse geocoding: a fixed address in the map service's JSON shape
+//   GET  /v3/geocode/regeo       reverse geocoding: the place of s_places nearest to location=lng,lat,
+//                                in the map service's JSON shape
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -91,8 +94,7 @@ public class HttpServer
             else if (path.StartsWith("/photo/"))
                 reply = Photo(Path.GetFileName(path), post ? body : null);
             else if (!post && path == "/v3/geocode/regeo")
-                reply = Encoding.UTF8.GetBytes("{\"status\":\"1\",\"info\":\"OK\",\"regeocode\":{\"formatted_address\":\"广东省深圳市南山区\","
-                    + "\"addressComponent\":{\"province\":\"广东省\",\"city\":\"深圳市\",\"district\":\"南山区\"}}}");
+                reply = Regeo(request.QueryString["location"]);
 
             if (reply == null)
                 response.StatusCode = 404;
@@ -105,6 +107,30 @@ public class HttpServer
             response.StatusCode = 400;
         }
         response.Close();
+    }
+
+    /// <summary>The places the geocoder knows, named as the Area_* tables name them.</summary>
+    static readonly (string Province, string City, string District, double Lng, double Lat)[] s_places =
+    {
+        ("北京市", "北京市", "东城区", 116.416, 39.928),
+        ("北京市", "北京市", "朝阳区", 116.443, 39.921),
+        ("广东省", "广州市", "天河区", 113.361, 23.125),
+        ("广东省", "广州市", "越秀区", 113.267, 23.129),
+        ("广东省", "深圳市", "南山区", 113.930, 22.533),
+        ("广东省", "深圳市", "福田区", 114.055, 22.522),
+        ("四川省", "成都市", "武侯区", 104.043, 30.642),
+        ("四川省", "成都市", "锦江区", 104.083, 30.657),
+    };
+
+    /// <summary>The address of the place nearest to "lng,lat".</summary>
+    static byte[] Regeo(string location)
+    {
+        string[] pos = location.Split(',');
+        double lng = double.Parse(pos[0], CultureInfo.InvariantCulture), lat = double.Parse(pos[1], CultureInfo.InvariantCulture);
+        double scale = Math.Cos(lat * Math.PI / 180);
+        var p = s_places.OrderBy(q => Math.Pow((q.Lng - lng) * scale, 2) + Math.Pow(q.Lat - lat, 2)).First();
+        return Encoding.UTF8.GetBytes("{\"status\":\"1\",\"info\":\"OK\",\"regeocode\":{\"formatted_address\":\"" + p.Province + p.City + p.District + "\","
+            + "\"addressComponent\":{\"province\":\"" + p.Province + "\",\"city\":\"" + p.City + "\",\"district\":\"" + p.District + "\"}}}");
     }
 
     /// <summary>A user id per platform account (made on first sign-in) and a new session.</summary>

@@ -1,7 +1,8 @@
 // Stand-in for the game server's mail: each role's mails go out in SMailInfo at login; a system
 // mail from cfg.SystemMailCfg with a reward comes on first login and after a robot match (and
 // from the GM console). Answers read, claim (the reward paid to the role with the client's change
-// messages), claim all and delete read.
+// messages), claim all and delete read. The robot match's end also gives its kills and area to the
+// robot match boards (RankService).
 using System;
 using System.IO;
 using gs.battle.msg;
@@ -27,7 +28,10 @@ public static class MailService
         game.On<CRobotXianShiBattleEndData>((s, m) =>
         {
             var role = game.RoleOf(s);
-            if (role != null && m.rank >= 1 && m.rank <= 3) AfterMatch(role);
+            if (role == null) return;
+            RankService.Record(role, gs.rank.msg.EnumRankType.Role2Robot_KillNum, m.kill);
+            RankService.Record(role, gs.rank.msg.EnumRankType.Role2Robot_OccupyLand, m.occupyLand);
+            if (m.rank >= 1 && m.rank <= 3) AfterMatch(role);
         });
         game.On<CReadMail>((s, m) =>
         {

@@ -1,4 +1,5 @@
 using System;
+using gs.rank.msg;
 using UnityEngine;
 using Xunit;
 
@@ -38,6 +39,9 @@ public class BattleServerTests
         var roleMgr = Singleton<RoleMgr>.Ins;
         var battle = Singleton<Battle>.Ins;
         int gold = roleMgr.Gold, level = roleMgr.BattleLevel;
+        var role = Servers.Roles.Get(roleMgr.RoleId);
+        role.RankDays.Remove(EnumRankType.Role2Role_KillNum);
+        role.RankDays.Remove(EnumRankType.Role2Role_OccupyLand);
         try
         {
             TestGame.Do("click Canvas/MainPanel/btn_limit");
@@ -56,23 +60,16 @@ public class BattleServerTests
             Turn(0, -up * 50);
             Assert.True(TestGame.Until(() => self.HomeCellNum > home, 3));
 
-            // it turns back at the edges of its land till the server's time runs out: BattleEnd, the
-            // report to the battle server, and the game server's reward for the rank opens the result
-            int dir = -up;
-            Assert.True(TestGame.Until(() =>
-            {
-                int row = self.mCell.Row;
-                if (dir > 0 ? row >= self.HomeRect.Top - 1 : row <= self.HomeRect.Bottom + 1)
-                {
-                    dir = -dir;
-                    Turn(0, dir * 50);
-                }
-                return ViewMgr.Ins.IsShow<BattleEndPanel>();
-            }, 15));
-            Assert.False(self.Dead);
+            // then out of the map at the nearer side: it dies with its land and kills, and when the
+            // server's time runs out (BattleEnd) its report puts it after the living, where the result
+            // ranks it; the game server's reward for that rank opens the result
+            Turn(self.mCell.Col < 30 ? -50 : 50, 0);
+            Assert.True(TestGame.Until(() => self.Dead, 8));
+            int area = self.HomeCellNum, kills = self.KillNum;
+            Assert.True(TestGame.Until(() => ViewMgr.Ins.IsShow<BattleEndPanel>(), 15));
             int rank = self.Rank, won = roleMgr.Gold - gold;
             Assert.Equal(cfg.LevelCfg.Get(roleMgr.BattleLevel).rankGold[rank - 1], won);
-            Assert.Equal(Servers.Roles.Get(roleMgr.RoleId).Gold, roleMgr.Gold);
+            Assert.Equal(role.Gold, roleMgr.Gold);
 
             // the level page, the reward page (the coins given), the finish list with the rank and area
             TestGame.Until(() => false, 1.2f);
@@ -82,14 +79,19 @@ public class BattleServerTests
             TestGame.Until(() => false, 1.2f);
             TestGame.Do("click Canvas/BattleEndPanel/m_boxPanel/btn_boxContinue");
             Assert.Equal(rank.ToString(), Label("m_finishPanel/m_myRank/txt_rank"));
-            Assert.Equal(string.Format("{0:N2} ", self.HomeCellNum / 3600f * 100f) + "%", Label("m_finishPanel/m_myRank/txt_area"));
+            Assert.Equal("0.00%", Label("m_finishPanel/m_myRank/txt_area"));
             TestGame.Do("click Canvas/BattleEndPanel/m_finishPanel/btn_toMainPanel");
             Assert.True(TestGame.Until(() => ViewMgr.Ins.IsShow<MainPanel>(), 5));
+            // the day's area and kill boards hold what it did
+            Assert.Equal(area, RankService.Value(role, EnumRankType.Role2Role_OccupyLand, EnumTimeType.Day));
+            Assert.Equal(kills, RankService.Value(role, EnumRankType.Role2Role_KillNum, EnumTimeType.Day));
         }
         finally
         {
             BattleService.Bs.Seconds = seconds;
             RestoreLevel(level);
+            battle.Close();
+            ViewMgr.Ins.JumpToView<MainPanel>(null, true);
         }
     }
 

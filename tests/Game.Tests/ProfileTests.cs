@@ -44,6 +44,41 @@ public class ProfileTests
     }
 
     /// <summary>
+    /// J31: the position found at login is placed in the nearest known place (Chengdu's 锦江区, not the
+    /// 武侯区 beside it), and the role's own profile, profile editor and rank row show it at once.
+    /// </summary>
+    [Fact]
+    public void TheRegionFoundAtLoginShowsOnTheOwnScreensAtOnce()
+    {
+        TestGame.EnterLobby();
+        var roleMgr = Singleton<RoleMgr>.Ins;
+        var role = Servers.Roles.Get(roleMgr.RoleId);
+        role.Space.area = new gs.rolespace.msg.Area();
+        role.Space.basicInfo.province = string.Empty;
+        UnityEngine.Input.SetLocation(30.66f, 104.08f);
+        try
+        {
+            // a role without a region looks its position up after the login
+            Client2Gs.Ins.Connect();
+            Assert.True(TestGame.Until(() => roleMgr.RegionProvince == "四川省"));
+            Open<InfoPanel>("Canvas/MainPanel/btn_head_icon");
+            Assert.Contains("txt_region \"四川省成都市锦江区\"", Host.Show());
+            Open<ChangeInfoPanel>(Page + "m_btn_my/btn_change_info");
+            Assert.Equal("四川省成都市锦江区", View.GetLabelText(UnityEngine.GameObject.Find("Canvas/ChangeInfoPanel/btn_region/txt_region")));
+            TestGame.Do("click Canvas/ChangeInfoPanel/btn_close");
+            TestGame.Do("click Canvas/InfoPanel/btn_return");
+            Open<RankPanel>("Canvas/MainPanel/btn_rank");
+            Assert.True(TestGame.Until(() => Host.Show().Contains("txt_my_region \"四川省\"")), Host.Show());
+            TestGame.Do("click Canvas/RankPanel/m_rank/btn_rank_close");
+        }
+        finally
+        {
+            UnityEngine.Input.SetLocation(0, 0);
+            ViewMgr.Ins.JumpToView<MainPanel>(null, true);
+        }
+    }
+
+    /// <summary>
     /// J21: from B's profile the role gives B two rings (full price in diamonds) and a chocolate
     /// (80% of its gold price); a number it cannot pay is refused on the client. B's charm passes
     /// CharmLevelCfg level 1 and B's profile lists the gifts.

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using gs.rank.msg;
 using UnityEngine;
 using Xunit;
 
@@ -55,9 +56,14 @@ public class RobotMatchTests
         Assert.Equal(self.KillNum.ToString(), View.GetLabelText(GameObject.Find("Canvas/RobotBattleEndPanel/m_kill/txt_killNum")));
         // the new best area went to the game server in CRobotQuandiMax
         Assert.True(TestGame.Until(() => Servers.Roles.Get(Singleton<RoleMgr>.Ins.RoleId).RobotBattleLand == self.HomeCellNum, 5));
+        int area = self.HomeCellNum, kills = self.KillNum;
 
         TestGame.Do("click Canvas/RobotBattleEndPanel/m_btns/btn_returnMain");
         Assert.True(TestGame.Until(() => ViewMgr.Ins.IsShow<MainPanel>(), 5));
         PlayerPrefsData.NeedOpenGamePlayDes = false;
+        // the area and kills went to the day's robot match boards
+        var role = Servers.Roles.Get(Singleton<RoleMgr>.Ins.RoleId);
+        Assert.Equal(area, RankService.Value(role, EnumRankType.Role2Robot_OccupyLand, EnumTimeType.Day));
+        Assert.Equal(kills, RankService.Value(role, EnumRankType.Role2Robot_KillNum, EnumTimeType.Day));
     }
 }
