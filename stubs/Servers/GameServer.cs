@@ -65,17 +65,7 @@ public class GameServer : ServerManager
             role.Space.area.county = m.county;
             role.Space.basicInfo.province = m.province;
             // answered as a change of the role's info, which gives the client its own new area
-            var info = role.Space;
-            var reply = new SChangeInfo();
-            reply.name = role.Name;
-            reply.age = info.age;
-            reply.sex = info.basicInfo.sex;
-            reply.constellation = info.constellation;
-            reply.habby = info.habby;
-            reply.affective_state = info.affective_state;
-            reply.job = info.job;
-            reply.area = info.area;
-            s.Send(reply);
+            s.Send(RoleSpaceService.Info(role));
         });
 
         m_keepLiveTimer = new Timer(SendKeepLive, null, 10000, 10000);

@@ -142,16 +142,23 @@ public static class RoleSpaceService
         info.affective_state = m.affective_state;
         info.job = m.job;
         info.area = m.area;
+        s.Send(Info(role));
+    }
+
+    /// <summary>The role's profile as SChangeInfo tells the client of a change.</summary>
+    public static SChangeInfo Info(Role role)
+    {
+        var info = role.Space;
         var reply = new SChangeInfo();
-        reply.name = name;
-        reply.age = m.age;
-        reply.sex = m.sex;
-        reply.constellation = m.constellation;
-        reply.habby = m.habby;
-        reply.affective_state = m.affective_state;
-        reply.job = m.job;
-        reply.area = m.area;
-        s.Send(reply);
+        reply.name = role.Name;
+        reply.age = info.age;
+        reply.sex = info.basicInfo.sex;
+        reply.constellation = info.constellation;
+        reply.habby = info.habby;
+        reply.affective_state = info.affective_state;
+        reply.job = info.job;
+        reply.area = info.area;
+        return reply;
     }
 
     /// <summary>
