@@ -18,11 +18,17 @@ public class BattleServerTests
         TestGame.Do(Joystick + "0 0");
     }
 
-    /// <summary>Puts the role back on its level (the other tests take the level a new role has).</summary>
-    static void RestoreLevel(int level)
+    /// <summary>
+    /// Puts back the match length and the role's level (the other tests take the level a new role
+    /// has), leaves the battle and shows the lobby.
+    /// </summary>
+    static void BackToLobby(int seconds, int level)
     {
+        BattleService.Bs.Seconds = seconds;
         var roleMgr = Singleton<RoleMgr>.Ins;
         Servers.Roles.Get(roleMgr.RoleId).Space.battleLevel = roleMgr.BattleLevel = level;
+        Singleton<Battle>.Ins.Close();
+        ViewMgr.Ins.JumpToView<MainPanel>(null, true);
     }
 
     static string Label(string path)
@@ -88,10 +94,7 @@ public class BattleServerTests
         }
         finally
         {
-            BattleService.Bs.Seconds = seconds;
-            RestoreLevel(level);
-            battle.Close();
-            ViewMgr.Ins.JumpToView<MainPanel>(null, true);
+            BackToLobby(seconds, level);
         }
     }
 
@@ -122,10 +125,7 @@ public class BattleServerTests
         }
         finally
         {
-            BattleService.Bs.Seconds = seconds;
-            RestoreLevel(level);
-            battle.Close();
-            ViewMgr.Ins.JumpToView<MainPanel>(null, true);
+            BackToLobby(seconds, level);
         }
     }
 
