@@ -548,6 +548,8 @@ public sealed class Battle : Singleton<Battle>
                 break;
             case Mode.Xianshi:
                 cBattleEndData.records.Clear();
+                // 活着的按结算界面的排名（领地，再击杀）上报
+                mPlayerList.Sort((p1, p2) => p2.HomeCellNum != p1.HomeCellNum ? p2.HomeCellNum - p1.HomeCellNum : p2.KillNum - p1.KillNum);
 
                 for (int i = 0, iMax = mPlayerList.Count; i < iMax; i++)
                 {

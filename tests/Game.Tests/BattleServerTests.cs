@@ -99,6 +99,35 @@ public class BattleServerTests
     }
 
     [Fact]
+    public void TheReportRanksTheLivingAsTheResultDoesWhenLandChangedSinceTheBoardSorted()
+    {
+        TestGame.EnterLobby();
+        int seconds = BattleService.Bs.Seconds;
+        BattleService.Bs.Seconds = 15;
+        var roleMgr = Singleton<RoleMgr>.Ins;
+        var battle = Singleton<Battle>.Ins;
+        int gold = roleMgr.Gold, level = roleMgr.BattleLevel;
+        try
+        {
+            TestGame.Do("click Canvas/MainPanel/btn_limit");
+            Assert.True(TestGame.Until(() => battle.SelfPlayer != null && ViewMgr.Ins.IsShow<BattlePanel>(), 10));
+            // a robot joins; after the battle board's last sort the role's land moves it to the other
+            // end of the living, and the match ends then: it is paid the rank the result shows
+            Assert.True(TestGame.Until(() => battle.AlivePlayerList.Count > 1, 10));
+            TestGame.Do("wait 1.2");
+            Player self = battle.SelfPlayer;
+            self.HomeCellNum = battle.AlivePlayerList[0] == self ? 0 : battle.AlivePlayerList[0].HomeCellNum + 1;
+            battle.OnBattleEnd(null);
+            Assert.True(TestGame.Until(() => ViewMgr.Ins.IsShow<BattleEndPanel>() && roleMgr.Gold != gold, 5));
+            Assert.Equal(cfg.LevelCfg.Get(roleMgr.BattleLevel).rankGold[self.Rank - 1], roleMgr.Gold - gold);
+        }
+        finally
+        {
+            BackToLobby(seconds, level);
+        }
+    }
+
+    [Fact]
     public void AReconnectAfterADropFetchesTheMissedFramesAndTheMatchGoesOn()
     {
         TestGame.EnterLobby();
