@@ -75,7 +75,7 @@ public class AndroidInterface : Singleton<AndroidInterface>
 
     public void OnVipLevelChange(int vipLevel)
     {
-        call("OnLevelChange", vipLevel);
+        call("OnVipLevelChange", vipLevel);
     }
 
     public void OnStartBattle(int fightType, string fightMode)
