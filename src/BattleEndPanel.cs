@@ -101,6 +101,7 @@ public class BattleEndPanel : View
         _allPlayer.AddRange(battle.DeadPlayerList);
         myEndRank = _allPlayer.FindIndex(p => p.Id == battle.SelfPlayerId) + 1;
         Singleton<Battle>.Ins.SelfPlayer.Rank = myEndRank;
+        btn_playAgain.SetActive(true);
 
         if (param != null)
         {
