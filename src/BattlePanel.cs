@@ -81,9 +81,9 @@ public partial class BattlePanel : View
         "",
         "effect/dashatesha_01.ab",
         "effect/zhuzaibisai_01.ab",
+        "effect/sharenruma_01.ab",
         "effect/wurennengdang_01.ab",
         "effect/biantaishalu_01.ab",
-        "effect/sharenruma_01.ab",
         "effect/yaoguaishalu_01.ab",
         "effect/ruongshenyiban.ab",
         "effect/chaoshen_01.ab",
@@ -128,10 +128,7 @@ public partial class BattlePanel : View
         BattleEvent.onDie += OnDie;
         BattleEvent.OnAddPlayer += OnAddPlayer;
 
-        GVoiceEvent.onCanUserVoice += (mBool) =>
-        {
-            m_voice.SetActive(mBool);
-        };
+        GVoiceEvent.onCanUserVoice += OnCanUserVoice;
         AddGameDelay();
 
         WorldData.Ins.SelfPhotoRoot.gameObject.SetActive(false);
@@ -319,6 +316,7 @@ public partial class BattlePanel : View
         BattleEvent.onPlayerSpeakBegin -= OnPlayerSpeakBegin;
         BattleEvent.onPlayerSpeakEnd -= OnPlayerSpeakEnd;
         BattleEvent.OnAddPlayer -= OnAddPlayer;
+        GVoiceEvent.onCanUserVoice -= OnCanUserVoice;
 
         if (battle.BattleMode != Battle.Mode.NewPlayerBoot && battle.BattleMode != Battle.Mode.RobotXianshi)
         {
@@ -356,6 +354,11 @@ public partial class BattlePanel : View
         GVoiceEvent.onJoinRoomSuccess -= onJoinRoomSuccess;
     }
 
+    private void OnCanUserVoice(bool mBool)
+    {
+        m_voice.SetActive(mBool);
+    }
+
     void FollowRandAliveOnePlayer()
     {
         long playerId = battle.RandAlivePlayerId();
@@ -370,7 +373,7 @@ public partial class BattlePanel : View
     void AddGameDelay()
     {
         m_delayPanel.SetActive(false);
-        _gameDelay = m_delayPanel.AddComponent<GameDelay>();
+        _gameDelay = AddComponentIfNotExist<GameDelay>(m_delayPanel);
         _gameDelay.txt_delayNum = txt_delayNum;
         _gameDelay.m_delay = m_delay;
     }
@@ -435,7 +438,7 @@ public partial class BattlePanel : View
         {
             for (int row = 0, rowEnd = top - bottom; row < rowEnd; row++)
             {
-                MapCell cell = battle.Map.GetCell(row, col);
+                MapCell cell = battle.Map.GetCell(bottom + row, left + col);
                 if (cell.OwnerId == p.Id)
                 {
                     int index = cell.Row * 60 + cell.Col;
@@ -472,7 +475,7 @@ public partial class BattlePanel : View
             con.peerId = p.Id;
             Client2Bs.Ins.Send(con);
 
-            m_InviteOtherTeam.SetActive(false);
+            m_otherInviteMeTeam.SetActive(false);
         };
 
         ClickListener.Get(btn_otherInviteMeRefuse).onClick = (go) =>
@@ -721,6 +724,7 @@ public partial class BattlePanel : View
     private void InitGiftButton()
     {
         int giftId = 1;
+        this.giftButtons.Clear();
         foreach (var infoGift in m_giftlist)
         {
             Button button = infoGift.gameObject.GetComponent<Button>();
@@ -1299,7 +1303,12 @@ public partial class BattlePanel : View
         else
         {
             killInfoList.Clear();
-            displayKillCoroutine = null;
+            if (displayKillCoroutine != null)
+            {
+                StopCoroutine(displayKillCoroutine);
+                m_jisha.SetActive(false);
+                displayKillCoroutine = null;
+            }
         }
     }
 
@@ -1447,6 +1456,10 @@ public partial class BattlePanel : View
     void InitMiniMap()
     {
         RawImage img = m_miniMap.GetComponent<RawImage>();
+        if (mapTexture != null)
+        {
+            Destroy(mapTexture);
+        }
         mapTexture = new Texture2D(60, 60, TextureFormat.RGBA32, false, false);
         mapTexture.filterMode = FilterMode.Point;
         img.texture = mapTexture;
