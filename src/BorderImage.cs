@@ -69,6 +69,19 @@ public class BorderImage : Graphic
         base.Awake();
 
         m_Material = GameObject.Instantiate(Graphic.defaultGraphicMaterial);
+        m_InstancedMaterial = m_Material;
+    }
+
+    private Material m_InstancedMaterial;
+
+    protected override void OnDestroy()
+    {
+        if (m_InstancedMaterial != null)
+        {
+            Destroy(m_InstancedMaterial);
+            m_InstancedMaterial = null;
+        }
+        base.OnDestroy();
     }
 
     public bool AddCell(MapCell cell)

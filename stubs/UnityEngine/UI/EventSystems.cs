@@ -9,6 +9,7 @@ namespace UnityEngine.EventSystems
         protected virtual void Awake() { }
         protected virtual void OnEnable() { }
         protected virtual void OnDisable() { }
+        protected virtual void OnDestroy() { }
         public virtual bool IsActive() => isActiveAndEnabled;
         public bool IsDestroyed() => m_Destroyed;
     }
