@@ -20,11 +20,24 @@ public class CellImage : MaskableGraphic
 	readonly Dictionary<IntVector2, int> mCell2Index = new Dictionary<IntVector2, int>();
 	readonly Dictionary<int, IntVector2> mIndex2Cell = new Dictionary<int, IntVector2>();
 	
+	Material mInstancedMaterial;
+
 	protected override void Awake()
 	{
 		base.Awake();
-		m_Material = Instantiate(defaultGraphicMaterial);
+		mInstancedMaterial = Instantiate(defaultGraphicMaterial);
+		m_Material = mInstancedMaterial;
 		mUvLength = 1f / mTileNum;
+	}
+
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		if (mInstancedMaterial != null)
+		{
+			Destroy(mInstancedMaterial);
+			mInstancedMaterial = null;
+		}
 	}
 	
 	public Material CellMaterial{
