@@ -185,6 +185,7 @@ public class ChangeHeadPanel : View
         int vision = GameConst.GetVision(Singleton<RoleMgr>.Ins.PhotoVision);
         if (vision > 0)
         {
+            m_server_photo.SetActive(true);
             SetPhotoHead();
         }
         else
@@ -237,6 +238,8 @@ public class ChangeHeadPanel : View
         if (_changeHeadType == ChangeHeadType.Head)
         {
             selectHeadId = 1;
+            m_platform_head_select.SetActive(false);
+            m_server_photo_select.SetActive(false);
             _headScp.ResetNoPos(heads.Count, InitHeadItemCallBack);
         }
         else
