@@ -109,7 +109,8 @@ public class ChangeInfoPanel : View
         CChangeInfo cChangeInfo = new CChangeInfo();
         cChangeInfo.name = GetInputText(inp_name);
         cChangeInfo.sex = IsCheckboxChecked(m_male) ? 1 : 2;
-        int age = int.Parse(GetInputText(inp_age));
+        int age;
+        if (!int.TryParse(GetInputText(inp_age), out age)) age = _roleSpaceInfo.age;
         cChangeInfo.age = age < 0 ? -age : age;
         cChangeInfo.area = area;
         cChangeInfo.habby = _sexHobby;

@@ -15,7 +15,8 @@ public class ProfileTests
 
     /// <summary>
     /// J20: the lobby head opens the own profile; an over-long name comes back refused (alert 12)
-    /// and changes nothing; a new name, age and sex come back and show on the profile and the lobby.
+    /// and changes nothing; a new name, age and sex come back and show on the profile and the lobby;
+    /// an emptied age saves the age kept.
     /// </summary>
     [Fact]
     public void ChangeInfoRoundTripRefusesAnOverLongName()
@@ -42,6 +43,13 @@ public class ProfileTests
         Assert.Contains("txt_base_info \"25岁", shown);
         Assert.Matches("gender\n *m_female\n", shown);
         Assert.Equal(name, Servers.Roles.Get(roleMgr.RoleId).Name);
+
+        // an emptied age keeps the age the profile has
+        Open<ChangeInfoPanel>(Page + "m_btn_my/btn_change_info");
+        TestGame.Do("type Canvas/ChangeInfoPanel/inp_age");
+        TestGame.Do("click Canvas/ChangeInfoPanel/btn_close");
+        Assert.True(TestGame.Until(() => !ViewMgr.Ins.IsShow<ChangeInfoPanel>()));
+        Assert.Equal(25, Servers.Roles.Get(roleMgr.RoleId).Space.age);
         TestGame.Do("click Canvas/InfoPanel/btn_return");
     }
 
