@@ -254,7 +254,11 @@ public sealed class Client2Bs : Net.Manager {
     //ThreadPool
     protected override void OnDelSession(Net.Session session) {
         //access to the Unity API must be in the main thread
-        AddMainThreadFunc(OnDisConnected);
+        AddMainThreadFunc(() => {
+            // A drop of a session that is no longer current must not touch the current one.
+            if (mSession != null && session != mSession) return;
+            OnDisConnected();
+        });
     }
 
     /// <summary>
@@ -331,7 +335,6 @@ public sealed class Client2Bs : Net.Manager {
     
     private IEnumerator Ping() {
         while (true) {
-            PingValue = Utils.Random(20, 200);
             yield return new WaitForSeconds(1f);
             // If no Pang arrived during this one-second wait after the previous send, the ping
             // shows 999.
