@@ -110,9 +110,10 @@ public class DeviceCameraController : MonoBehaviour
         isPlay = false;
         // This check lets StopWork run twice, or before permission was granted, doing nothing
         // beyond clearing isPlay.
-        if (null != cameraTexture && cameraTexture.isPlaying)
+        if (null != cameraTexture)
         {
-            cameraTexture.Stop();
+            if (cameraTexture.isPlaying)
+                cameraTexture.Stop();
             UnityEngine.Object.Destroy(cameraTexture);
             cameraTexture = null;
         }
