@@ -64,7 +64,7 @@ public sealed class Footprint : CellObject
         {
             // 足迹的主人在自己的cell上则不扣命
             Player owner = Battle.Ins.GetAlivePlayer(OwnerId);
-            if (owner.Dead)
+            if (owner == null || owner.Dead)
             {
                 return true;
             }
