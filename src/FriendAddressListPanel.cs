@@ -80,6 +80,8 @@ public class FriendAddressListPanel : View
         View.SetLabelText(item.txt_role_name, info.FirstName + info.LastName);
         ClickListener.Get(item.btn_invite).onClick = o => 
         {
+            if (info.PhoneNumberList == null || info.PhoneNumberList.Count == 0)
+                return;
             addressInvitePhoto = info;
             Utils.SendTextMessage(info.PhoneNumberList[0], OnInviteCompletion);
         };
@@ -98,6 +100,8 @@ public class FriendAddressListPanel : View
     }
     public void OnInviteCompletion(eShareResult _result)
     {
+        if (_result != eShareResult.COMPLETED)
+            return;
         foreach (var addressBook in hadInviteAddressList)
         {
             if ((object)addressBook == (object)addressInvitePhoto)

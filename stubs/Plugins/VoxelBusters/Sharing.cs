@@ -17,7 +17,7 @@ namespace VoxelBusters.NativePlugins
         {
             string to = composer.ToRecipients == null ? "" : string.Join(",", composer.ToRecipients);
             Debug.Log("[SMS] to " + to + ": " + composer.Body);
-            NPBinding.Answer(() => onCompletion(eShareResult.SENT));
+            NPBinding.Answer(() => onCompletion(eShareResult.COMPLETED));
         }
     }
 }
