@@ -227,7 +227,14 @@ public class FriendListPanel : View
         m_cell_2.gameObject.SetActive(false);
         m_cell_3.gameObject.SetActive(false);
 
-        careListPanel.Reset(Singleton<FriendsMgr>.Ins.careList.Count, SetCareItem);
+        if (m_bShowEachotherCare)
+        {
+            careListPanel.Reset(Singleton<FriendsMgr>.Ins.eachoterhcareList.Count, SetEachotherCareItem);
+        }
+        else
+        {
+            careListPanel.Reset(Singleton<FriendsMgr>.Ins.careList.Count, SetCareItem);
+        }
         fansListPanel.Reset(Singleton<FriendsMgr>.Ins.fansList.Count, SetFanItem);
         blacklistPanel.Reset(Singleton<FriendsMgr>.Ins.blackList.Count, SetBlacklistItem);
         enemyListPanel.Reset(Singleton<FriendsMgr>.Ins.enemyList.Count, SetEnemyItem); 
