@@ -175,7 +175,11 @@ public class FriendSearchPanel : View
             m_search_type.SetActive(false);
             btn_cancel_search.SetActive(true);
             m_image_to_search.SetActive(false);
-            long roleId = System.Convert.ToInt64(strKey);
+            long roleId;
+            if (!long.TryParse(strKey, out roleId))
+            {
+                return;
+            }
             if (roleId == Singleton<RoleMgr>.Ins.RoleId)
             {
                 MessageBoxPanel.ShowConfirm(71, null);
