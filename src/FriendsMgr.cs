@@ -207,7 +207,9 @@ public class FriendsMgr : Singleton<FriendsMgr>
 		InitEachotherCareList ();
 
 
+		CareOrderType = ListOrderType.none;
 		SortCareList (ListOrderType.CareOrderByOnlineStatus);
+		FansOrderType = ListOrderType.none;
 		SortFansList(ListOrderType.FansorderByCareTimes);
 		if (null != FriendsEvent.resetFriendList) {
 			FriendsEvent.resetFriendList();
