@@ -213,7 +213,7 @@ public class GPlayerInfoPage : MonoBehaviour
                 if (showGiftItem.giftCfg == null)
                 {
                     m_gifts[i].SetActive(false);
-                    return;
+                    continue;
                 }
 
                 GShowGiftItem item = m_gifts[i].GetComponent< GShowGiftItem>();
@@ -315,7 +315,7 @@ public class GPlayerInfoPage : MonoBehaviour
         vision++;
         var uploadpath = Singleton<RoleMgr>.Ins.RoleId + "_" + vision + ".jpg";
         var path = Utils.GetPersistentPath("photofile/" + uploadpath);
-        var fileStream = new FileStream(path, FileMode.OpenOrCreate);
+        var fileStream = new FileStream(path, FileMode.Create);
         var bw = new BinaryWriter(fileStream);
         bw.Write(bytes);
         bw.Close();
