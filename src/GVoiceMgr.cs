@@ -178,6 +178,11 @@ public class GVoiceMgr : SingletonMono<GVoiceMgr>
 
         if (bHadEnterRoom)
         {
+            if (m_voiceMode != GCloudVoiceMode.RealTime)
+            {
+                m_voiceMode = GCloudVoiceMode.RealTime;
+                gvoiceEngine.SetMode(GCloudVoiceMode.RealTime);
+            }
             gvoiceEngine.OpenMic();
         }
         else
@@ -210,10 +215,10 @@ public class GVoiceMgr : SingletonMono<GVoiceMgr>
     //离开语音房间
     public void QuitRoom(string roomName, int msTimeout = 10000)
     {
-        // The early return leaves bHadEnterRoom unchanged for a banned or Wi-Fi-less player;
-        // otherwise the flag is cleared even with no engine, so the next JoinVoiceRoom or
+        // The early return applies only to a banned or Wi-Fi-less player who has not entered a
+        // room; otherwise the flag is cleared even with no engine, so the next JoinVoiceRoom or
         // StartSpeak sends a fresh join.
-        if (!CanUserVoice())
+        if (!CanUserVoice() && !bHadEnterRoom)
             return;
 
         if (gvoiceEngine != null)
@@ -472,9 +477,9 @@ public class GVoiceMgr : SingletonMono<GVoiceMgr>
 
     void ToContinueUpload()
     {
-        // Entries are not removed here; each stays in listUploadVoice until its completion handler
-        // takes its seconds out, and a start the engine rejects raises the fail event and moves on
-        // to the next path.
+        // A started entry stays in listUploadVoice until its completion handler takes its seconds
+        // out; a start the engine rejects is removed, raises the fail event and moves on to the
+        // next path.
         if (bIsUploadVoice || bServerAllowUserVoice == false)
             return;
 
@@ -489,7 +494,9 @@ public class GVoiceMgr : SingletonMono<GVoiceMgr>
                 {
                     GVoiceEvent.onUpdateVoiceFileFail(path);
                 }
-                continue;
+                listUploadVoice.Remove(path);
+                ToContinueUpload();
+                return;
             }
 
             bIsUploadVoice = true;
@@ -638,7 +645,7 @@ public class GVoiceMgr : SingletonMono<GVoiceMgr>
     /// </summary>
     public void ToUploadRecodeFile(string strPath)
     {
-        if (bIsUploadVoice || bServerAllowUserVoice == false)
+        if (gvoiceEngine == null || bIsUploadVoice || bServerAllowUserVoice == false)
             return;
         int ret = gvoiceEngine.UploadRecordedFile(strPath, 60000);
         if (ret != 0)
