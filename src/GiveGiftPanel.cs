@@ -180,6 +180,14 @@ void OnEndEdit(string text)
 		{
 			buyNum = Singleton<RoleMgr>.Ins.Diamond / sellMoney;
 		}
+		if (buyNum < 1)
+		{
+			buyNum = 1;
+		}
+		if (buyNum > Consts.GIFT_BUY_MAX)
+		{
+			buyNum = Consts.GIFT_BUY_MAX;
+		}
 		SetInputText (inp_num, buyNum.ToString());
 		
         setMoney(_GiftCfg);
