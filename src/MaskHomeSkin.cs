@@ -92,12 +92,13 @@ public class MaskHomeSkin : HomeSkin
 					continue;
 				}
 						
-				int count = renderer.materials.Length;
+				Material[] mats = renderer.sharedMaterials;
+				int count = mats.Length;
 				for (int i = 0; i < count; i++)
 				{
-					if (renderer.materials[i] == null) continue;
+					if (mats[i] == null) continue;
 
-					string shaderName = renderer.materials[i].shader.name + "_Maskable";
+					string shaderName = mats[i].shader.name + "_Maskable";
 					Shader shader = Shader.Find(shaderName);
 					if (shader == null)
 					{
@@ -105,31 +106,32 @@ public class MaskHomeSkin : HomeSkin
 	                    continue;
 					}
 
-					if (old2NewMaterial.ContainsKey(renderer.materials[i]))
+					if (old2NewMaterial.ContainsKey(mats[i]))
 					{
-						renderer.materials[i] = old2NewMaterial[renderer.materials[i]];
+						mats[i] = old2NewMaterial[mats[i]];
 					}
 					else
 					{
 						Material newMaterial = null;
 
-						newMaterial = new Material(shader);
+						newMaterial = new Material(mats[i]);
 
-						old2NewMaterial.Add(renderer.materials[i], newMaterial);
-						renderer.materials[i] = newMaterial;
+						old2NewMaterial.Add(mats[i], newMaterial);
+						mats[i] = newMaterial;
 					}
 					try
 					{
-						var texture = renderer.materials[i].mainTexture;
-						renderer.materials[i].shader = shader;
-						renderer.materials[i].mainTexture = texture;
-						renderer.materials[i].SetFloat("_Stencil", stenciRef);
+						var texture = mats[i].mainTexture;
+						mats[i].shader = shader;
+						mats[i].mainTexture = texture;
+						mats[i].SetFloat("_Stencil", stenciRef);
 					}
 					catch (Exception)
 					{
 						Debug.LogError("Exception:shader Is null");
 					}
 				}
+				renderer.sharedMaterials = mats;
 			}
         }
     }

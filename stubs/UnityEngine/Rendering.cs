@@ -24,6 +24,11 @@ namespace UnityEngine
         Dictionary<string, float> m_Floats = new Dictionary<string, float>();
 
         public Material(Shader shader) { this.shader = shader; name = shader?.name; }
+        public Material(Material source) : this(source.shader)
+        {
+            name = source.name; mainTexture = source.mainTexture;
+            m_Colors = new Dictionary<string, Color>(source.m_Colors); m_Floats = new Dictionary<string, float>(source.m_Floats);
+        }
         public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
         public void SetColor(string name, Color value) => m_Colors[name] = value;
@@ -61,6 +66,7 @@ namespace UnityEngine
         [SerializeField] Material[] m_Materials = new Material[0];
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public Material[] materials { get => m_Materials; set => m_Materials = value ?? new Material[0]; }
+        public Material[] sharedMaterials { get => (Material[])m_Materials.Clone(); set => materials = value; }
     }
 
     public sealed class TrailRenderer : Renderer { public void Clear() { } }
