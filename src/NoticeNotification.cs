@@ -34,6 +34,8 @@ public class NoticeNotification : MonoBehaviour
             true, true, true, "", LocalNotification.NotificationExecuteMode.Inexact);
 
         noticeidlist.Add(nMessageId);
+        PlayerPrefs.SetInt("NoticeNotificationLastId", nMessageId);
+        PlayerPrefs.Save();
         // Each notification gets a new id from the counter.
         nMessageId += 1;
     }
@@ -70,6 +72,12 @@ public class NoticeNotification : MonoBehaviour
 
     private void CleanNotification()
     {
+        if (PlayerPrefs.HasKey("NoticeNotificationLastId"))
+        {
+            LocalNotification.CancelNotification(PlayerPrefs.GetInt("NoticeNotificationLastId"));
+            PlayerPrefs.DeleteKey("NoticeNotificationLastId");
+        }
+
         foreach(var item in noticeidlist)
         {
             LocalNotification.CancelNotification(item);
