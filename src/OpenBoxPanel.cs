@@ -261,6 +261,7 @@ public class OpenBoxPanel : View {
         foreach (var VARIABLE in boxAnimList) {
             Destroy(VARIABLE);
         }
+        boxAnimList.Clear();
     }
 
     void InitBox() {
