@@ -17,11 +17,15 @@ public class PhotoInfo
     {
         if (Battle.Ins.BattleMode == Battle.Mode.WatchBattle)
             return;
+        int previousCount = SelfOccupiedCount;
         SelfOccupiedCount += count;
         if (SelfOccupiedCount <0)
             SelfOccupiedCount = 0;
         if (SelfOccupiedCount >= 64)
-            Battle.Ins.AddEvent(RaiseIrisOutPhoto);
+        {
+            if (previousCount < 64)
+                Battle.Ins.AddEvent(RaiseIrisOutPhoto);
+        }
         else
         {
             OwnerId = -1L;
