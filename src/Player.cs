@@ -55,6 +55,7 @@ public class Player : MovableObject
 	public float FangfeiCoolTime { get { return mFangfeiCoolTime; } }
 	readonly int _addStarRadius = 7;
 	readonly List<MapCell> _myHomeCell = new List<MapCell> ();
+	bool _colorReturned = false;
 
 	public Player (bs.battle.msg.PlayerInfo info)
 	{
@@ -640,6 +641,11 @@ public class Player : MovableObject
 			return;
 		Battle.Ins.RemoveDeadPlayer (mId);
 		Battle.Ins.AddPlayer (mId, this);
+		if (_colorReturned) {
+			_colorReturned = false;
+			ChangeIndex (Battle.Ins.AllocOneColor ());
+			SelfColor = (Color)Battle.Ins.GetColor (SelfIndex);
+		}
 		LifeNum = LifeMax = 1;
 		KillNum = 0;
 		HomeCellNum = 0;
@@ -822,7 +828,7 @@ public class Player : MovableObject
 			}
 		}
 
-		float percent = (float)ownerCount / (float)((right - left) * (top - bottom));
+		float percent = (float)ownerCount / (float)((right - left + 1) * (top - bottom + 1));
 		if (percent > 0.5f) {
 			return true;
 		}
@@ -870,6 +876,7 @@ public class Player : MovableObject
 		// 如果是机器人
 		if (mId <= 0) {
 			Battle.Ins.ReturnOneColor (SelfIndex);
+			_colorReturned = true;
 		}
 
 		// 会触发战斗事件
@@ -1051,7 +1058,9 @@ public class Player : MovableObject
 		mLostTrailPoints.Clear ();
 		HomeCellNum = 0;
 		KillNum = 0;
-		Battle.Ins.ReturnOneColor (SelfIndex);
+		if (!_colorReturned) {
+			Battle.Ins.ReturnOneColor (SelfIndex);
+		}
 		SelfIndex = 0;
 		quandi = false;
 		mRemainFangfeiTime = 0;
@@ -1126,6 +1135,8 @@ public class Player : MovableObject
 				});
 			}
 
+		} else {
+			Utils.TriggerEvent (onCompelte);
 		}
 		if (HomeArea != null) {
 			HomeArea.gameObject.SetActive (show);
@@ -1172,10 +1183,10 @@ public class Player : MovableObject
 		for (int row = HomeRect.Bottom + rangeCount; row <= HomeRect.Top + rangeCount; row++) {
 			for (int col = HomeRect.Left + rangeCount; col <= HomeRect.Right + rangeCount; col++) {
 				if (row >= 60) {
-					row = 59;
+					break;
 				}
 				if (col >= 60) {
-					col = 59;
+					break;
 				}
 				MapCell cell = Battle.Ins.Map.GetCell (row, col);
 				if (row == 60 && col == 60 && cell.OwnerId == mId) {
