@@ -82,7 +82,7 @@ public class RichLable : Singleton<RichLable>
             {
 
                 infor.SpriteIndex = m.Value[1].ToString() + m.Value[2].ToString();
-                temp++;
+                temp += m.Length - 2;
             }
             else
             {
