@@ -74,6 +74,11 @@ public class RichTextLable : Text
         toFill.GetUIVertexStream(listUIVertex);
         for (int i = 0; i < listTagInfor.Count; i++)
         {
+            if (listTagInfor[i].index * 6 + i * RegexNum + 6 > listUIVertex.Count)
+            {
+                listTagInfor[i].vertices = new Vector3[4];
+                continue;
+            }
             Vector2 size = Vector2.zero;
 
             Vector3 lastpoint = Vector3.zero;
