@@ -79,7 +79,7 @@ public class SharePanel:View
     }
 
     void OnbtnShareWechat(GameObject go) {
-        CaptureCamera(_uiCamera, new Rect(0f, 0f, 0f, 0f));
+        GameObject.Destroy(CaptureCamera(_uiCamera, new Rect(0f, 0f, 0f, 0f)));
         Social.DirectShare(Platform.WEIXIN, "测试", _path, "分享测试", GameConst.GameLoadPath, ShareDelegate.shareDelegate);
     }
     void OnClose(GameObject go)
@@ -88,7 +88,7 @@ public class SharePanel:View
     }
     void OnbtnShareQQ(GameObject go)
     {
-        CaptureCamera(_uiCamera, new Rect(0f, 0f, 0f, 0f));
+        GameObject.Destroy(CaptureCamera(_uiCamera, new Rect(0f, 0f, 0f, 0f)));
         Platform[] platformArray = new Platform[] { Platform.WEIXIN, Platform.WEIXIN_CIRCLE };
         Social.OpenShareWithImagePath(platformArray, Utils.GetString(181), _path, Utils.GetString(180), string.Empty, ShareDelegate.shareDelegate);
     }
@@ -151,7 +151,7 @@ public class SharePanel:View
     }
     void SetBattleLevel()
     {
-        GameConst.SetBattleLevel(Singleton<RoleMgr>.Ins.BattleLevel, txt_level_level, m_level_level_stars, m_level_icon, m_battle_level_root, txt_level_level, txt_level_level_name, true, null);
+        GameConst.SetBattleLevel(Singleton<RoleMgr>.Ins.BattleLevel, txt_level_level, m_level_level_stars, m_level_icon, m_level_level_root, txt_level_level, txt_level_level_name, true, null);
         View.SetLabelText(txt_level_des, Utils.GetString(UnityEngine.Random.Range(140, 150)));
     }
     void SetBattleRank(SharePage sharePage)
