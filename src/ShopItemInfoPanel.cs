@@ -26,6 +26,7 @@ public class ShopItemInfoPanel : View
     private GameObject _effectroot;
     private Tweener _tweener;
     private int _waterMarkId;
+    private Material _uiDefaultMat, _skinMaskMat;
 
     #region -------------------- Component --------------------
     [SerializeField]
@@ -190,7 +191,7 @@ public class ShopItemInfoPanel : View
     {
         if (_shopCfg.priceType == 3)
         {
-            if ((_shopCfg.discount < 0 && _roleMgr.Gold < _shopCfg.buyPrice) || (_shopCfg.discount > 0 && _roleMgr.Gold < Mathf.Ceil(_shopCfg.buyPrice * _shopCfg.discount * 0.01f)))
+            if ((_shopCfg.discount <= 0 && _roleMgr.Gold < _shopCfg.buyPrice) || (_shopCfg.discount > 0 && _roleMgr.Gold < Mathf.Ceil(_shopCfg.buyPrice * _shopCfg.discount * 0.01f)))
             {
                 AlertBox.Show(18);
                 return;
@@ -198,7 +199,7 @@ public class ShopItemInfoPanel : View
         }
         else if (_shopCfg.priceType == 2)
         {
-            if ((_shopCfg.discount < 0 && _roleMgr.Diamond < _shopCfg.buyPrice) || ((_shopCfg.discount > 0 && _roleMgr.Diamond < Mathf.Ceil(_shopCfg.buyPrice * _shopCfg.discount * 0.01f))))
+            if ((_shopCfg.discount <= 0 && _roleMgr.Diamond < _shopCfg.buyPrice) || ((_shopCfg.discount > 0 && _roleMgr.Diamond < Mathf.Ceil(_shopCfg.buyPrice * _shopCfg.discount * 0.01f))))
             {
                 AlertBox.Show(19);
                 return;
@@ -328,7 +329,7 @@ public class ShopItemInfoPanel : View
         m_btns.GetComponent<RenderQueueFixerInUIForParticle>().StartSetting();
 
         var scp_Image = scp_watermark.GetComponent<Image>();
-        scp_Image.material = new Material(Shader.Find("UI/Default")); ;
+        scp_Image.material = _uiDefaultMat ?? (_uiDefaultMat = new Material(Shader.Find("UI/Default")));
         scp_Image.GetComponent<Mask>().enabled = true;
     }
 
@@ -403,7 +404,7 @@ public class ShopItemInfoPanel : View
         var scp_mask = m_mask.GetComponent<Image>();
         scp_mask.color += Color.black;
         var scp_Image = scp_watermark.GetComponent<Image>();
-        scp_Image.material = new Material(Shader.Find("UI/Default")); ;
+        scp_Image.material = _uiDefaultMat ?? (_uiDefaultMat = new Material(Shader.Find("UI/Default")));
         scp_Image.GetComponent<Mask>().enabled = true;
     }
     //碎片兑换返回
@@ -775,6 +776,9 @@ public class ShopItemInfoPanel : View
                 _roleSkin.GetTrailGameObject().layer = LayerMask.NameToLayer("UI");
                 SetEffect();
                 SetStarData();
+                Sequence birth = _sequenceBirth;
+                _sequenceBirth = DOTween.Sequence();
+                _sequenceBirth.AppendInterval(birth.IsActive() ? birth.Duration() - birth.Elapsed() : 0);
                 _sequenceBirth.Append(m_mask.GetComponent<Image>().DOFade(0, 0.3f));
                 _canClick = true;
                 Move();
@@ -793,7 +797,7 @@ public class ShopItemInfoPanel : View
             if (homeSkin is SpriteHomeSkin)
             {
                 var scp_Image = scp_watermark.GetComponent<Image>();
-                scp_Image.material = new Material(Shader.Find("UI/Default")); ;
+                scp_Image.material = _uiDefaultMat ?? (_uiDefaultMat = new Material(Shader.Find("UI/Default")));
                 scp_Image.GetComponent<Mask>().enabled = true;
 
                 SpriteHomeSkin sp_skin = o.GetComponent<SpriteHomeSkin>();
@@ -809,7 +813,7 @@ public class ShopItemInfoPanel : View
             else if (homeSkin is MaskHomeSkin)
             {
                 var scp_Image = scp_watermark.GetComponent<Image>();
-                scp_Image.material = new Material(Shader.Find("UI/Skin_Mask")); ;
+                scp_Image.material = _skinMaskMat ?? (_skinMaskMat = new Material(Shader.Find("UI/Skin_Mask")));
                 scp_Image.GetComponent<Mask>().enabled = false;
 
                 homeSkin.SetSide(-1);

@@ -20,6 +20,23 @@ namespace DG.Tweening
 
         internal override void ApplyProgress(float p) { }
 
+        /// <summary>The sum of its tweens; the time run counts the tweens before the current one whole.</summary>
+        internal override float TotalDuration
+        {
+            get { float d = 0f; foreach (object item in _items) if (item is Tween t) d += t.TotalDuration; return d; }
+        }
+
+        internal override float TotalElapsed
+        {
+            get
+            {
+                float e = 0f;
+                for (int i = 0; i < _items.Count && i <= _index; i++)
+                    if (_items[i] is Tween t) e += i < _index ? t.TotalDuration : t.TotalElapsed;
+                return e;
+            }
+        }
+
         internal override float Step(float dt)
         {
             while (_index < _items.Count)

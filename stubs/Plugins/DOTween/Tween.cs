@@ -17,6 +17,10 @@ namespace DG.Tweening
         internal bool nested;              // owned by a Sequence, which steps it
         float _elapsed;
 
+        /// <summary>The length of all loops, and the time run of it so far.</summary>
+        internal virtual float TotalDuration => duration * Math.Max(loops, 1);
+        internal virtual float TotalElapsed => Math.Min(_elapsed, TotalDuration);
+
         /// <summary>Sets the values for p (0..1) of one loop; the ease is applied by the caller.</summary>
         internal abstract void ApplyProgress(float p);
 

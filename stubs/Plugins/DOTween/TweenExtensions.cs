@@ -9,5 +9,12 @@ namespace DG.Tweening
             if (t != null)
                 t.DoKill(complete);
         }
+
+        /// <summary>False for a null tween, or once it completed or was killed.</summary>
+        public static bool IsActive(this Tween t) => t != null && t.active;
+
+        public static float Duration(this Tween t) => t.TotalDuration;
+
+        public static float Elapsed(this Tween t) => t.TotalElapsed;
     }
 }
