@@ -560,7 +560,7 @@ public class ShopPanel : View
         {
             if (item.priceType == 3)
             {
-                if ((item.discount < 0 && _roleMgr.Gold < item.buyPrice) 
+                if ((item.discount <= 0 && _roleMgr.Gold < item.buyPrice) 
                     || (item.discount > 0 && _roleMgr.Gold < Mathf.Ceil(item.buyPrice * item.discount * 0.01f)))
                 {
                     AlertBox.Show(18);
@@ -568,7 +568,7 @@ public class ShopPanel : View
                 }
             }else if (item.priceType == 2)
             {
-                if ((item.discount < 0 && _roleMgr.Diamond < item.buyPrice) 
+                if ((item.discount <= 0 && _roleMgr.Diamond < item.buyPrice) 
                     || (item.discount > 0 && _roleMgr.Diamond < Mathf.Ceil(item.buyPrice * item.discount * 0.01f)))
                 {
                     AlertBox.Show(19);
@@ -701,6 +701,7 @@ public class ShopPanel : View
     private void InitMoneyCallBack(GameObject cell, int index)
     {
         GMoneyItem money = cell.GetComponent<GMoneyItem>();
+        cfg.ShopCfg moneyItem = _tempList[index];
  
         View.SetLabelText(money.txt_name, _tempList[index].name); 
         View.SetLabelText(money.txt_rmb, _tempList[index].buyPrice); 
@@ -708,13 +709,13 @@ public class ShopPanel : View
 
         ClickListener.Get(cell).onClick = (o) =>
         { 
-            if (_tempList[index].priceType == 1)
+            if (moneyItem.priceType == 1)
             {
 
             }
-            else if (_tempList[index].priceType == 2)
+            else if (moneyItem.priceType == 2)
             {
-                if (_roleMgr.Diamond < _tempList[index].buyPrice)
+                if (_roleMgr.Diamond < moneyItem.buyPrice)
                 {
                     AlertBox.Show(19);
                     return;
@@ -723,7 +724,7 @@ public class ShopPanel : View
             string msg = Utils.GetString(17);
             MessageBoxPanel.Show(msg, () =>
             {
-                BuyForRmb(_tempList[index].id, 1);
+                BuyForRmb(moneyItem.id, 1);
             });
         };
     }

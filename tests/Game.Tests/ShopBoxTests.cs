@@ -54,6 +54,18 @@ public class ShopBoxTests
         Assert.Equal(diamonds, role.Diamond);
         Assert.Equal(999, roleMgr.Gold);
         Assert.False(role.RoleRes.ContainsKey(21));
+
+        // a fragment change on the money page leaves its packs in place: the second is not the role page's 忍者
+        SetGold(role, 1000);
+        var frag = new gs.shop.msg.SFragmentChange();
+        frag.id = FragmentCfg.GetAllList()[0].id;
+        frag.num = roleMgr.Fragment.TryGetValue(frag.id, out int have) ? have : 0;
+        ShopService.Send(role, frag);
+        Sync();
+        Click("Canvas/ShopPanel/m_money_page/scp_diamond/content/cell1", () => ViewMgr.Ins.IsShow<MessageBoxPanel>());
+        TestGame.Do("click Canvas/MessageBoxPanel/btn_ok");
+        Sync();
+        Assert.Equal(1000, role.Gold);
         Click("Canvas/ShopPanel/m_money_page/btn_return_epage", () => Active("Canvas/ShopPanel/m_effects_page"));
         Click("Canvas/ShopPanel/m_effects_page/btn_return", () => ViewMgr.Ins.IsShow<MainPanel>());
     }
