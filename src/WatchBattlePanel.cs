@@ -108,6 +108,7 @@ public class WatchBattlePanel : View {
 		ClickListener.Get (btn_battle_simple).onClick = OnSelectBattleSimple;
 		ClickListener.Get (btn_battle_team).onClick = OnSelectBattleTeam;
 		ClickListener.Get (btn_next_batch).onClick = OnGetNextBatch;
+		ClickListener.Get (btn_select_type).onClick = OnChangeBattleType;
 
 		//获得推荐列表
 		SManitoZhibo.handler += OnRecvManitoList;

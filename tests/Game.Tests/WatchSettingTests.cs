@@ -60,7 +60,7 @@ public class WatchSettingTests
         Assert.True(TestGame.Until(() => Host.Show().Contains("txt_name \"" + b.Role.Name + "\"")), Host.Show());
     }
 
-    /// <summary>J13: watching B's running room enters it through SClickBattle and the battle screen follows B.</summary>
+    /// <summary>J13: the type button opens the solo/team menu; watching B's running room enters it through SClickBattle and the battle screen follows B.</summary>
     [Fact]
     public void WatchingARunningRoomFollowsItsPlayer()
     {
@@ -70,6 +70,9 @@ public class WatchSettingTests
         try
         {
             OpenWatchList(b);
+            TestGame.Do("click Canvas/WatchBattlePanel/btn_select_type");
+            Assert.Contains("m_types", Host.Show());
+            TestGame.Do("click Canvas/WatchBattlePanel/m_types/btn_battle_simple");
             TestGame.Do("click " + Room1 + "btn_watch");
             Assert.True(TestGame.Until(() => battle.SelfPlayer != null && ViewMgr.Ins.IsShow<BattlePanel>()));
             Assert.Equal(Battle.Mode.WatchBattle, battle.BattleMode);
