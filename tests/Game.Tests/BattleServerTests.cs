@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J5, J9, J10 and the result of J14: the lobby's limited-match button plays a short match against
+/// Online matches: the lobby's limited-match button plays a short match against
 /// the stand-in game and battle servers, through Battle, Client2Bs, BattlePanel and BattleEndPanel.
 /// </summary>
 public class BattleServerTests

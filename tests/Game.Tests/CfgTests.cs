@@ -4,7 +4,7 @@ using Xunit;
 public class CfgTests
 {
     /// <summary>
-    /// J2: every table CfgManager registers loads from the .oc file the build generated, and rows
+    /// Every table CfgManager registers loads from the .oc file the build generated, and rows
     /// read back in the layout their loaders pop (the robot match's level, a string, and the last
     /// of Consts' thirty values).
     /// </summary>

@@ -13,7 +13,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J24 chat and J25 voice on the shared test game: the game works through ChatPanel, ChatMgr and
+/// Chat and voice on the shared test game: the game works through ChatPanel, ChatMgr and
 /// GVoiceMgr; the other role is a plain client of the stand-in game server.
 /// </summary>
 public class ChatTests : IDisposable
@@ -120,7 +120,7 @@ public class ChatTests : IDisposable
     }
 
     /// <summary>
-    /// J25: in an online match with another phone (a second Player process on the same servers and
+    /// In an online match with another phone (a second Player process on the same servers and
     /// voice service), the battle's voice button joins the voice room with the mic open, and the
     /// other phone's battle screen shows the speaker.
     /// </summary>

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J22/J23 in the test game: role A is the game's own client (FriendsMgr and the screens), role B a
+/// Friends in the test game: role A is the game's own client (FriendsMgr and the screens), role B a
 /// plain client of the test's own on the stand-in game server.
 /// </summary>
 public class FriendTests
@@ -75,7 +75,7 @@ public class FriendTests
     }
 
     /// <summary>
-    /// J22: A follows B, B gets the fan and the new-fan mark; A's remark shows; B follows back and A
+    /// A follows B, B gets the fan and the new-fan mark; A's remark shows; B follows back and A
     /// sees a mutual fan; B's log off turns B offline in A's list; A unfollows and B loses the fan.
     /// </summary>
     [Fact]
@@ -165,7 +165,7 @@ public class FriendTests
     }
 
     /// <summary>
-    /// J23 search on the screen: another role's id shows it; one's own id shows string 71 without
+    /// Search on the screen: another role's id shows it; one's own id shows string 71 without
     /// asking the server; an id nobody has gets string 70; an empty search returns to the search types.
     /// </summary>
     [Fact]
@@ -217,7 +217,7 @@ public class FriendTests
     }
 
     /// <summary>
-    /// J23 nearby on the screen with the filter (women 21-30, online within the hour): only the roles
+    /// Nearby on the screen with the filter (women 21-30, online within the hour): only the roles
     /// that match show, nearest first, 20 a page, the next page fetched when the list is dragged to its end.
     /// </summary>
     [Fact]

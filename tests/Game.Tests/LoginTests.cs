@@ -6,7 +6,7 @@ using Xunit;
 public class LoginTests
 {
     /// <summary>
-    /// J1/J2: Main starts in the frame loop, loads the tables, ends the version check (the
+    /// Main starts in the frame loop, loads the tables, ends the version check (the
     /// resource server has the shipped version) and opens the login screen on its account entry.
     /// </summary>
     [Fact]
@@ -23,7 +23,7 @@ public class LoginTests
     }
 
     /// <summary>
-    /// J3/J4: the server list shows the four servers and pt服 picked from it sets its port; Enter
+    /// The server list shows the four servers and pt服 picked from it sets its port; Enter
     /// Game connects to the stand-in game server, the device login fills RoleMgr with the role the
     /// server keeps, and the lobby shows its name.
     /// </summary>
@@ -41,7 +41,7 @@ public class LoginTests
         Assert.True(TestGame.Until(() => Host.Show().Contains("txt_role_name \"" + role.Name + "\"")), Host.Show());
     }
 
-    /// <summary>J3: a login whose version the server refuses (SLoginError 5) shows string 177.</summary>
+    /// <summary>A login whose version the server refuses (SLoginError 5) shows string 177.</summary>
     [Fact]
     public void AWrongVersionLoginShowsTheVersionMessage()
     {

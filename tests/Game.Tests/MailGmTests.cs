@@ -5,11 +5,11 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J29 mail, J30 GM console and the download half of J1 (resource hot update), in the test game.</summary>
+/// <summary>Mail, the GM console and the download half of the start (resource hot update), in the test game.</summary>
 public class MailGmTests
 {
     /// <summary>
-    /// J29: two mails from the stand-in; on the mail screen reading one clears its unread mark,
+    /// Two mails from the stand-in; on the mail screen reading one clears its unread mark,
     /// claiming pays its gold, claim all takes the other and delete read removes both.
     /// </summary>
     [Fact]
@@ -41,7 +41,7 @@ public class MailGmTests
         TestGame.Do("click Canvas/MailPanel/btn_return");
     }
 
-    /// <summary>J30: the GM console (opened as the lobby's GM button does) sends `gold 500` and the role gets it.</summary>
+    /// <summary>The GM console (opened as the lobby's GM button does) sends `gold 500` and the role gets it.</summary>
     [Fact]
     public void GmConsoleGoldCommandAddsGold()
     {
@@ -64,7 +64,7 @@ public class MailGmTests
     }
 
     /// <summary>
-    /// J1: a resource server of the test's own at a newer version; ResUpdateMgr.Load (as the
+    /// A resource server of the test's own at a newer version; ResUpdateMgr.Load (as the
     /// loading screen runs it at the start) asks to download, writes the changed file under the
     /// persistent res folder, leaves the file that equals the shipped one (by the shipped file
     /// list), and refuses the file whose MD5 does not match, keeping it out of the local file list

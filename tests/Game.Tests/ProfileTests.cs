@@ -2,7 +2,7 @@ using System;
 using cfg;
 using Xunit;
 
-/// <summary>J20, J21 and J15 on the screens of the shared test game (TestGame), against the stand-in servers.</summary>
+/// <summary>The profile, gifts and the rank board on the screens of the shared test game (TestGame), against the stand-in servers.</summary>
 public class ProfileTests
 {
     const string Page = "Canvas/InfoPanel/m_player_info_page/";
@@ -14,7 +14,7 @@ public class ProfileTests
     }
 
     /// <summary>
-    /// J20: the lobby head opens the own profile; an over-long name comes back refused (alert 12)
+    /// The lobby head opens the own profile; an over-long name comes back refused (alert 12)
     /// and changes nothing; a new name, age and sex come back and show on the profile and the lobby;
     /// an emptied age saves the age kept.
     /// </summary>
@@ -54,7 +54,7 @@ public class ProfileTests
     }
 
     /// <summary>
-    /// J31: the position found at login is placed in the nearest known place (Chengdu's 锦江区, not the
+    /// The position found at login is placed in the nearest known place (Chengdu's 锦江区, not the
     /// 武侯区 beside it), and the role's own profile, profile editor and rank row show it at once.
     /// </summary>
     [Fact]
@@ -89,7 +89,7 @@ public class ProfileTests
     }
 
     /// <summary>
-    /// J21: from B's profile the role gives B two rings (full price in diamonds) and a chocolate
+    /// From B's profile the role gives B two rings (full price in diamonds) and a chocolate
     /// (80% of its gold price); a number it cannot pay is refused on the client. B's charm passes
     /// CharmLevelCfg level 1 and B's profile lists the gifts.
     /// </summary>
@@ -130,7 +130,7 @@ public class ProfileTests
         TestGame.Do("click Canvas/InfoPanel/btn_return");
     }
 
-    /// <summary>J15: the battle level board lists the roles best first and marks the own place.</summary>
+    /// <summary>The battle level board lists the roles best first and marks the own place.</summary>
     [Fact]
     public void RankListOrdersRolesByTheBoardsValue()
     {

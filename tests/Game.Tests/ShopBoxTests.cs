@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// J17 shop, J18 boxes, J33 the box reminder and J26 share, through the game's own screens in the
+/// The shop, boxes, the box reminder and sharing, through the game's own screens in the
 /// shared test game (TestGame) against the stand-in game server. Each test starts and ends in the lobby.
 /// </summary>
 public class ShopBoxTests

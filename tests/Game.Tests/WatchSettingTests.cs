@@ -4,7 +4,7 @@ using System.Threading;
 using bs.battle.msg;
 using Xunit;
 
-/// <summary>J13 (watching) and J27 (settings) on the screens of the shared test game (TestGame).</summary>
+/// <summary>Watching and settings on the screens of the shared test game (TestGame).</summary>
 public class WatchSettingTests
 {
     const string Setting = "Canvas/SettingPanel/";
@@ -60,7 +60,7 @@ public class WatchSettingTests
         Assert.True(TestGame.Until(() => Host.Show().Contains("txt_name \"" + b.Role.Name + "\"")), Host.Show());
     }
 
-    /// <summary>J13: the type button opens the solo/team menu; watching B's running room enters it through SClickBattle and the battle screen follows B.</summary>
+    /// <summary>The type button opens the solo/team menu; watching B's running room enters it through SClickBattle and the battle screen follows B.</summary>
     [Fact]
     public void WatchingARunningRoomFollowsItsPlayer()
     {
@@ -89,7 +89,7 @@ public class WatchSettingTests
         }
     }
 
-    /// <summary>J13: a room listed while running and over before the watch button is pressed gets SWatchError, string 402.</summary>
+    /// <summary>A room listed while running and over before the watch button is pressed gets SWatchError, string 402.</summary>
     [Fact]
     public void WatchingARoomThatHasEndedShowsTheRoomIsFinished()
     {
@@ -112,7 +112,7 @@ public class WatchSettingTests
     }
 
     /// <summary>
-    /// J27: the music and sound toggles are kept for the next start, and the chat filter goes to
+    /// The music and sound toggles are kept for the next start, and the chat filter goes to
     /// the server (CSetChat) and comes back in SSetingInfo at the next login.
     /// </summary>
     [Fact]
