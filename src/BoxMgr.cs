@@ -84,8 +84,8 @@ public class BoxMgr : Singleton<BoxMgr> {
 
 
     public bool HaveBoxCanOpen() {
-        foreach (var VARIABLE in BoxsDic) {
-            if (VARIABLE.Value.isUnlock && VARIABLE.Value.remainTime <= 0) {
+        foreach (var box in BoxsDic) {
+            if (box.Value.isUnlock && box.Value.remainTime <= 0) {
                 return true;
             }
         }
@@ -93,9 +93,9 @@ public class BoxMgr : Singleton<BoxMgr> {
     }
 
     public int BoxUnClockRemainTime() {
-        foreach (var VARIABLE in BoxsDic) {
-            if (VARIABLE.Value.isUnlock && VARIABLE.Value.remainTime > 0) {
-                return VARIABLE.Value.remainTime;
+        foreach (var box in BoxsDic) {
+            if (box.Value.isUnlock && box.Value.remainTime > 0) {
+                return box.Value.remainTime;
             }
         }
         return 0;
@@ -104,9 +104,9 @@ public class BoxMgr : Singleton<BoxMgr> {
     //决定出售的宝箱类型
     public BoxCfg GetSellBox() {
         List<BoxCfg> allList = BoxCfg.GetAllList();
-        foreach (var VARIABLE in allList) {
-            if (VARIABLE.level == BoxStoreLevel && VARIABLE.boxType == 99) {
-                return VARIABLE;
+        foreach (var boxCfg in allList) {
+            if (boxCfg.level == BoxStoreLevel && boxCfg.boxType == 99) {
+                return boxCfg;
             }
         }
         return null;

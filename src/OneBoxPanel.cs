@@ -60,8 +60,8 @@ public class OneBoxPanel : View {
         if (Singleton<BoxMgr>.Ins.CurOpenBoxDrop != null) {
             var dic = Singleton<BoxMgr>.Ins.CurOpenBoxDrop.dropFrag;
             int index = 0;
-            foreach (var VARIABLE in dic) {
-                var fragCfg = FragmentCfg.Get(VARIABLE.Key);
+            foreach (var frag in dic) {
+                var fragCfg = FragmentCfg.Get(frag.Key);
                 GBoxChip chipGameObject = null;
                 if (index < _chipGameObjects.Count) {
                     chipGameObject = _chipGameObjects[index];
@@ -81,7 +81,7 @@ public class OneBoxPanel : View {
                 else if (fragCfg.level == 4) {
                     EffectMgr.Ins.PlayEffect("effect/ui_suibian_04.ab",chipGameObject.transform);
                 }
-                SetLabelText(chipGameObject.txt_chipNum, VARIABLE.Value);
+                SetLabelText(chipGameObject.txt_chipNum, frag.Value);
 
                 index++;
             }

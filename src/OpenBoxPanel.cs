@@ -258,8 +258,8 @@ public class OpenBoxPanel : View {
     }
 
     void ClearBoxAnimGo() {
-        foreach (var VARIABLE in boxAnimList) {
-            Destroy(VARIABLE);
+        foreach (var boxAnim in boxAnimList) {
+            Destroy(boxAnim);
         }
         boxAnimList.Clear();
     }
