@@ -27,6 +27,7 @@ public class ShopItemInfoPanel : View
     private Tweener _tweener;
     private int _waterMarkId;
     private Material _uiDefaultMat, _skinMaskMat;
+    private Material UiDefaultMat { get { return _uiDefaultMat ?? (_uiDefaultMat = new Material(Shader.Find("UI/Default"))); } }
 
     #region -------------------- Component --------------------
     [SerializeField]
@@ -329,7 +330,7 @@ public class ShopItemInfoPanel : View
         m_btns.GetComponent<RenderQueueFixerInUIForParticle>().StartSetting();
 
         var scp_Image = scp_watermark.GetComponent<Image>();
-        scp_Image.material = _uiDefaultMat ?? (_uiDefaultMat = new Material(Shader.Find("UI/Default")));
+        scp_Image.material = UiDefaultMat;
         scp_Image.GetComponent<Mask>().enabled = true;
     }
 
@@ -404,7 +405,7 @@ public class ShopItemInfoPanel : View
         var scp_mask = m_mask.GetComponent<Image>();
         scp_mask.color += Color.black;
         var scp_Image = scp_watermark.GetComponent<Image>();
-        scp_Image.material = _uiDefaultMat ?? (_uiDefaultMat = new Material(Shader.Find("UI/Default")));
+        scp_Image.material = UiDefaultMat;
         scp_Image.GetComponent<Mask>().enabled = true;
     }
     //碎片兑换返回
@@ -797,7 +798,7 @@ public class ShopItemInfoPanel : View
             if (homeSkin is SpriteHomeSkin)
             {
                 var scp_Image = scp_watermark.GetComponent<Image>();
-                scp_Image.material = _uiDefaultMat ?? (_uiDefaultMat = new Material(Shader.Find("UI/Default")));
+                scp_Image.material = UiDefaultMat;
                 scp_Image.GetComponent<Mask>().enabled = true;
 
                 SpriteHomeSkin sp_skin = o.GetComponent<SpriteHomeSkin>();
