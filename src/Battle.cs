@@ -405,6 +405,7 @@ public sealed class Battle : Singleton<Battle>
         {
             robot2Cfg.Add(cfg);
         }
+        usedCfg.Clear();
     }
 
     /// <summary>

@@ -90,8 +90,10 @@ public class RegionPanel : View
         {
             var area = new Area();
             area.province = Area_ProvinceCfg.Get(_area.province).name;
-            area.city = Area_CityCfg.Get(_area.city).name;
-            area.county = Area_CountyCfg.Get(_area.county).name;
+            var city = Area_CityCfg.Get(_area.city);
+            area.city = city != null ? city.name : string.Empty;
+            var county = Area_CountyCfg.Get(_area.county);
+            area.county = county != null ? county.name : string.Empty;
             _callBack(area);
         }
         Hide();
@@ -123,6 +125,10 @@ public class RegionPanel : View
                 _area.city = _cityCfgList[0].id;
             }
         }
+        else
+        {
+            _area.city = 0;
+        }
         _cityScp.Clear();
         _cityScp.Reset(_cityCfgList.Count, InitCityItemCallBack);
     }
@@ -141,6 +147,10 @@ public class RegionPanel : View
             {
                 _area.county = _countryCfgList[0].id;
             }
+        }
+        else
+        {
+            _area.county = 0;
         }
         _countryScp.Clear();
         _countryScp.Reset(_countryCfgList.Count, InitCountryItemCallBack);

@@ -136,6 +136,15 @@ public class ResUpdateMgr : MonoBehaviour
         {
             _serverListWww = www;
             yield return _serverListWww;
+            if (!string.IsNullOrEmpty(_serverListWww.error))
+            {
+                Debug.LogError("ResUpdateMgr load " + crcpath + " failed:" + _serverListWww.error);
+                GameConst.Version = GameConst.OldVersion;
+                IsUpdate = false;
+                if (OnFinishUpdate != null)
+                    OnFinishUpdate();
+                yield break;
+            }
             Dictionary<string, FileItem> fileServerDic = DicGet(_serverListWww.text);
             byte[] serverCrcData = Encoding.UTF8.GetBytes(_serverListWww.text);
             List<FileItem> needUpdateFile = new List<FileItem>();
@@ -471,6 +480,10 @@ class Version
     public static int Compare(string first, string second)
     {
         Version a = Version.Parse(first);
+        if (a == null)
+        {
+            return -1;// error version
+        }
         return a.Compare(second);
     }
 

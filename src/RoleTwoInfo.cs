@@ -27,10 +27,10 @@ public class RoleTwoInfo : View
 
     protected override void onShow(object param = null, string childView = null)
     {
-        View.SetLabelText(txt_visit_name, Singleton<RoleMgr>.Ins.RoleName);
-        View.SetHeadSprite(m_head, Singleton<RoleMgr>.Ins.HeadId);
-        View.SetHeadFrameSprite(m_frame, Singleton<RoleMgr>.Ins.HeadFrameId);
         sOpenRoleSpace = (param as SOpenRoleSpace);        
+        View.SetLabelText(txt_visit_name, sOpenRoleSpace.info.basicInfo.name);
+        View.SetHeadSprite(m_head, sOpenRoleSpace.info.basicInfo.headId);
+        View.SetHeadFrameSprite(m_frame, sOpenRoleSpace.info.basicInfo.head_frame);
         View.SetLabelText(txt_all_battle_num, sOpenRoleSpace.info.totalBattleNum);
         View.SetLabelText(txt_rank_first, sOpenRoleSpace.info.rank_first_num);
         View.SetLabelText(txt_rank_second, sOpenRoleSpace.info.rank_second_num);

@@ -162,17 +162,17 @@ public class ChatTests : IDisposable
         }
     }
 
-    /// <summary>Another phone: the Player host in a process of its own, with a phone folder of its own, driven through its input.</summary>
-    class Phone : IDisposable
+    /// <summary>Another phone: the Player host in a process of its own, with a phone folder of its own (a new one unless given), driven through its input.</summary>
+    internal class Phone : IDisposable
     {
         private readonly Process mProcess;
         private readonly StringBuilder mOutput = new StringBuilder();
         private int mRead;
 
-        public Phone()
+        public Phone(string folder = null)
         {
             var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"");
-            start.Environment["GAME_PERSISTENT_PATH"] = Path.Combine(Path.GetTempPath(), "game-phone-" + Guid.NewGuid().ToString("N"));
+            start.Environment["GAME_PERSISTENT_PATH"] = folder ?? Path.Combine(Path.GetTempPath(), "game-phone-" + Guid.NewGuid().ToString("N"));
             start.RedirectStandardInput = start.RedirectStandardOutput = start.RedirectStandardError = true;
             start.StandardOutputEncoding = start.StandardErrorEncoding = Encoding.UTF8;
             mProcess = Process.Start(start);

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -20,6 +21,23 @@ public class LoginTests
         Assert.Contains("  LoginPanel\n    m_ServerPanel\n    m_PlatformLoginPanel\n      inp_username [input \"\"]\n", TestGame.LoginScreen);
         Assert.DoesNotContain("m_StartGamePanel", TestGame.LoginScreen);
         Assert.DoesNotContain("LoadingPanel", TestGame.LoginScreen);
+    }
+
+    /// <summary>
+    /// A phone whose kept version file is empty (not four numbers) takes the shipped version at
+    /// start, keeps it in that file and opens the login screen.
+    /// </summary>
+    [Fact]
+    public void AnEmptyKeptVersionFileStartsFromTheShippedVersion()
+    {
+        TestGame.Start();
+        string folder = Path.Combine(Path.GetTempPath(), "game-phone-" + Guid.NewGuid().ToString("N"));
+        string kept = Path.Combine(folder, "res", "version", "version.txt");
+        Directory.CreateDirectory(Path.GetDirectoryName(kept));
+        File.WriteAllText(kept, "");
+        using (var phone = new ChatTests.Phone(folder))
+            phone.Expect("m_PlatformLoginPanel");
+        Assert.Equal(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "version", "version.txt")).Trim(), File.ReadAllText(kept).Trim());
     }
 
     /// <summary>
